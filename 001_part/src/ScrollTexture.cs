@@ -3,6 +3,8 @@ using UnityEngine;
 [System.Serializable]
 public partial class ScrollTexture : MonoBehaviour
 {
+    public float scrollSpeed;
+
     public ScrollTexture() => scrollSpeed = 0.5f;
 
     public virtual void Update()

@@ -88,8 +88,7 @@ public class CharacterManager : SerialisationBehaviour {
 					
 					// Make the gavin character follow the appropriate path if gavin was collected
 					if (InventoryManager.instance.IsItemOwnedByName(gavinItemName)) {
-						// The path array is reused, but FollowPathCharacterAction keeps the array
-						// reference, so the first character's path is changed too.
+						// The path array is reused; the first character's mover already copied it.
 						path[0] = interaction.OnEnterSceneGavinStartPoint + interaction.transform.GetPosition2D();
 						path[1] = interaction.OnEnterSceneGavinWalkToOffset + interaction.transform.GetPosition2D();
 						Character gavin = instance.GetCharacter(gavinItemName);

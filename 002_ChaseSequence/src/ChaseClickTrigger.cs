@@ -7,4 +7,9 @@ public class ChaseClickTrigger : MonoBehaviour
 {
 	public ChaseSequence.ChaseCharacterMover mover;
 	public int laneIndex;
+	
+	void OnTouchEnd (OnTapData data)
+	{
+		mover.SetTargetLane (laneIndex);
+	}
 }

@@ -36,6 +36,8 @@ public class GUICursor : MonoBehaviour {
 		itemOffsetX = itemOfset.x;
 		itemOffsetY = itemOfset.y;
 		standardCursor.enabled = false;
+		InventoryManager.instance.OnItemSelected += OnItemSelected;
+		InventoryManager.instance.OnItemDeselected += OnItemDeselected;
 	}
 
 	private void OnItemDeselected(InventoryItem item) {

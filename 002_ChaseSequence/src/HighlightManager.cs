@@ -237,6 +237,8 @@ public class HighlightManager : MonoBehaviour {
 			if(interaction.interaction.clickable && hoveredInteraction != interaction.interaction)
 				interaction.highlight.ShowPrompt(interaction.interaction.transform.GetPosition2D(), showAllAnimation);
 		}
+		if(onAllHighlightsShown != null)
+			onAllHighlightsShown();
 		yield return null;
 	}
 

@@ -47,7 +47,7 @@ public class InspectPopup : SerialisationBehaviour
     }
 	private void Awake()
 	{
-		spriteRenderer = GetSpriteRenderer();
+		spriteRenderer = this.GetSpriteRenderer();
 	}
 	private void Start()
 	{

@@ -35,7 +35,7 @@ public abstract class Interaction : SerialisationBehaviour
         collider2D.enabled = clickable;
     }
 
-    protected override void Start()
+    public override void Start()
     {
         hasActivated = false;
         interactedWithOnce = false;
@@ -110,7 +110,7 @@ public abstract class Interaction : SerialisationBehaviour
 
         // An item use that is handled ends the tap here: the item is deselected and no walk or
         // DoInteraction follows.
-        if (this.GetType() != typeof(UseItemInteraction) || (this.GetType() != typeof(EnterOtherSceneInteraction)))
+        if (this.GetType() != typeof(UseItemInteraction) && (this.GetType() != typeof(EnterOtherSceneInteraction)))
         {
             if (InventoryManager.instance.selectedItem != null)
             {

@@ -92,6 +92,9 @@ public class InventoryGUI : SerialisationBehaviour {
 		tween = transform.Find("InventorySlide").GetComponent<TweenPosition>();
 		tweenOpenEndPosition = tween.to.x;
 		grid = transform.Find("InventorySlide/ItemGrid").GetComponent<UIGrid>();
+		if (isPhone) {
+			SetupForMobile();
+		}
 
 		InventoryManager.instance.OnItemAdded += OnItemAdded;
 		InventoryManager.instance.OnItemRemoved += OnItemRemoved;

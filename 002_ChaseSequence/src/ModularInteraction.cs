@@ -68,8 +68,6 @@ public class ModularInteraction : Interaction
                 SelectGavinInteraction.instance.RunDialogueOnDeselect = false;
             }
             InventoryManager.instance.DeselectItem();
-            // Set after the deselection above, so it applies to the next Gavin deselection.
-            SelectGavinInteraction.instance.RunDialogueOnDeselect = false;
             base.DoInteraction();
             return true;
         }

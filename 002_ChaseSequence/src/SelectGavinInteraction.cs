@@ -32,7 +32,7 @@ public class SelectGavinInteraction : Interaction
         RunDialogueOnDeselect = true;
     }
 
-    protected override void Start()
+    public override void Start()
     {
         base.Start();
 

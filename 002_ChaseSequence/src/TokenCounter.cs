@@ -36,7 +36,7 @@ public class TokenCounter {
 
 	public class Token : IEquatable<Token> {
 
-		public Guid guid = new Guid ();
+		public Guid guid = Guid.NewGuid ();
 
 		public bool Equals (Token token)
 		{

@@ -125,8 +125,8 @@ public class TouchManager : SerialisationBehaviour
 			adjacentCounterClockwiseDirection = 1;
 			adjacentClockwiseDirection = directionWheel.Length-1;
 		} else if (currentClosestDirection == directionWheel.Length-1) {
-			adjacentCounterClockwiseDirection = currentClosestDirection-1;
-			adjacentClockwiseDirection = 0;
+			adjacentCounterClockwiseDirection = 0;
+			adjacentClockwiseDirection = currentClosestDirection-1;
 		} else {
 			adjacentClockwiseDirection = currentClosestDirection-1;
 			adjacentCounterClockwiseDirection = currentClosestDirection+1;

@@ -13,7 +13,7 @@ public class WalkToPointInteraction : Interaction
 
     bool running;
 
-    protected override void Start()
+    public override void Start()
     {
         base.Start();
         // The running flag restored from a save restarts an interrupted walk, which also

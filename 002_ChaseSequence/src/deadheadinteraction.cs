@@ -11,7 +11,7 @@ public class DeadHeadInteraction : Interaction
     public Dialogue onClickDialogue;
     public string correctItem = "DeadHead0";
 
-    protected override void Start()
+    public override void Start()
     {
         base.Start();
 
