@@ -174,4 +174,87 @@ public class ChaseTests {
 		Assert.False(failSprite.activeSelf);
 		Assert.Empty(EngineHost.errors);
 	}
+
+	// A character that can speak, with its "DodgeFailed" lines of a second each.
+	static CharacterDialogueContainer Speaker(string name, params string[] keys) {
+		GameObject go = new GameObject(name);
+		go.AddComponent<Character>();
+		go.AddComponent<CharacterStateMachine>();
+		go.AddComponent<CharacterHeading>();
+		go.AddComponent<CharacterAnimationController>();
+		GameObject sprite = new GameObject("TalkSprite");
+		sprite.transform.parent = go.transform;
+		sprite.AddComponent<Animator>();
+		sprite.AddComponent<Unigayo.Lipsync2DAnimator>();
+		go.AddComponent<TalkStateAnimator>();
+		CharacterDialogueContainer lines = go.AddComponent<CharacterDialogueContainer>();
+		CharacterDialogueContainer.Category c = new CharacterDialogueContainer.Category { name = "DodgeFailed" };
+		foreach (string key in keys) c.dialogues.Add(new Dialogue { sentences = { new Dialogue.Sentence { localisationKey = key, duration = 1 } } });
+		lines.categories.Add(c);
+		return lines;
+	}
+
+	[Fact]
+	public void HitsBringLinesInTurnAndNoneWhileALineRuns() {
+		EngineHost.Reset(); PlayerPrefs.DeleteAll();
+		// Obstacles come in pairs 0.25 s apart, a pair every 1.5 s.
+		EngineHost.RegisterLevel("Chase", () => {
+			Chase(new[] { Wave(("Bad", 0, 0), ("Bad", 1, 0)) }, new GameObject[0])();
+			new GameObject("Music").AddComponent<MusicController>();
+			GameObject highlight = EngineHost.CreatePrefab("Highlight");
+			highlight.AddComponent<SpriteRenderer>();
+			new GameObject("Highlights").AddComponent<HighlightManager>().walkHighlightPrefab = highlight.AddComponent<TouchPromptCircle>();
+			ChaseDialogueOnCollision talk = runner.gameObject.AddComponent<ChaseDialogueOnCollision>();
+			talk.dominantDialogueContainer = Speaker("Bertram", "b1", "b2");
+			talk.otherDialogueContainer = Speaker("Gavin", "g1");
+			talk.ChanceForOtherToRun = -1;   // the other speaks only after the dominant one
+		});
+		Load("Chase");
+		DialogueManager.instance.audioContainers = new List<DialogueAudioMappingContainer>();
+		ChaseProgressManager.instance.hitLoss = 0.05f;
+		ChaseSpeedController.instance.hitSpeedFactor = 1;
+		UILabel label = GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>();
+		List<string> lines = new List<string>();
+		string shown = "";
+		RunUntil(() => { if (label.text != shown && (shown = label.text) != "") lines.Add(shown); return false; }, 8.7f);
+
+		Assert.Equal(6, events.Count(e => e.StartsWith("failed")));   // three pairs hit
+		Assert.Equal(new[] { "b1", "g1", "b2" }, lines);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void ACategoryPlaysOneClipAtATimeFollowingItsAnchor() {
+		EngineHost.Reset(); PlayerPrefs.DeleteAll();
+		AudioClip[] clips = { AudioClip.Create("hit0", 50, 1, 100, false), AudioClip.Create("hit1", 50, 1, 100, false) };
+		Transform anchor = null;
+		ChaseAudioContainer sounds = null;
+		EngineHost.BuildScene(() => {
+			anchor = new GameObject("Runner").transform;
+			sounds = new GameObject("Sounds").AddComponent<ChaseAudioContainer>();
+			sounds.categories.Add(new ChaseAudioContainer.Category { name = "Hit", clips = clips });
+		});
+		EngineHost.Step();
+		Func<AudioSource[]> playing = () => UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).ToArray();
+
+		sounds.PlaySoundFromCategory("Hit", anchor);
+		AudioSource source = Assert.Single(playing());
+		Assert.Same(clips[1], source.clip);   // the sequential pick starts at the second clip
+		anchor.position = new Vector3(3, 2, 0);
+		EngineHost.Step();
+		sounds.PlaySoundFromCategory("Hit", anchor);   // dropped: the category is playing
+		EngineHost.Step();
+		Assert.Same(source, Assert.Single(playing()));
+		Assert.Equal(anchor.position, source.transform.position);
+
+		EngineHost.Run(0.5f);   // the clip has ended: the player stays put and the category is free
+		anchor.position = new Vector3(-3, 0, 0);
+		EngineHost.Step();
+		Assert.Empty(playing());
+		Assert.Equal(new Vector3(3, 2, 0), source.transform.position);
+		sounds.PlaySoundFromCategory("Hit", anchor);
+		Assert.Same(source, Assert.Single(playing()));   // the pooled player again
+		Assert.Same(clips[0], source.clip);
+		Assert.Empty(EngineHost.errors);
+	}
 }

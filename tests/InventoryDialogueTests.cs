@@ -234,6 +234,49 @@ public class InventoryDialogueTests {
 		Assert.Equal(2, wrong);
 	}
 
+	// The bar's button opens and closes it, as do right and left drags forwarded to the button; not
+	// while input is off. A dialogue that pauses the game closes and hides it until it ends.
+	[Fact]
+	public void BarOpensByButtonAndDragAndHidesDuringDialogue() {
+		Start();
+		NGUIEventResender handle = null;
+		Build(() => {
+			InventoryButton button = Go("Button", new Vector3(100, -4, 0)).AddComponent<InventoryButton>();
+			button.inventoryGUI = bar;
+			handle = Go("Handle", new Vector3(100, -4, 0)).AddComponent<NGUIEventResender>();
+			handle.target = button.gameObject;
+		});
+		bar.OnButtonPressed();
+		Assert.True(bar.Opened);
+		bar.OnButtonPressed();
+		Assert.False(bar.Opened);
+		string seen = "";
+		foreach (float dx in new[] { -5f, 5f, 5f, -5f }) {
+			handle.SendMessage("OnDrag", new Vector2(dx, 0));
+			seen += bar.Opened ? "O" : "c";
+		}
+		Assert.Equal("cOOc", seen);
+		TouchManager.instance.inputEnabled = false;
+		bar.OnButtonPressed();
+		Assert.False(bar.Opened);
+		TouchManager.instance.inputEnabled = true;
+
+		bar.OnButtonPressed();
+		bertram.RunDialogue(Lines("Wait"));
+		EngineHost.Step();
+		Assert.False(bar.Opened);
+		EngineHost.Run(0.5f);
+		Assert.Equal(bar.hideOffset, bar.anchor.pixelOffset.x, 1);
+		EngineHost.Run(0.6f);
+		Assert.Equal(0f, bar.anchor.pixelOffset.x, 1);
+		bar.OnButtonPressed();
+		DialogueManager.instance.DialogueNotPausingGame = true;
+		bertram.RunDialogue(Lines("Aside"));
+		EngineHost.Run(0.5f);
+		Assert.True(bar.Opened);
+		Assert.Equal(0f, bar.anchor.pixelOffset.x, 1);
+	}
+
 	// Selecting an item in the bar puts it on the cursor; the right item on a UseItemInteraction
 	// is used up when used once, kept when used many times.
 	[Fact]

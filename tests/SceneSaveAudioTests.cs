@@ -364,6 +364,32 @@ public class SceneSaveAudioTests : IDisposable {
 		Assert.False(Panel.saveGameButtons[0].GetComponent<UIButton>().isEnabled);
 	}
 
+	// OnClickGoToScene enters its scene through slot 0; a tinted sprite's colour is saved there and
+	// comes back when the program restarts and goes there again.
+	[Fact]
+	public void GoToScene_LoadsThroughSlotZero_AndASpriteTintComesBackAfterARestart() {
+		Color tint = new Color(1, 0.5f, 0.25f, 0.75f);
+		Func<SpriteRenderer> enter = () => {
+			Levels();
+			EngineHost.RegisterLevel("RoomB", () => Room("RoomB", () => Add<SerialiseSpriteTint>(new GameObject("Lamp"), "RoomB/Lamp"), "RoomA"));
+			Load("MainMenu");
+			OnClickGoToScene go = new GameObject("Go").AddComponent<OnClickGoToScene>();
+			go.sceneName = "RoomB";
+			go.GoToScene();
+			EngineHost.Run(0.2f);
+			Assert.Equal("RoomB", Application.loadedLevelName);
+			Assert.Equal("UnusedSaveGame0", SerialisationManager.instance.currentSaveGameKey);
+			return GameObject.Find("Lamp").GetComponent<SpriteRenderer>();
+		};
+		SpriteRenderer lamp = enter();
+		Assert.Equal(Color.white, lamp.color);
+		lamp.color = tint;
+		SerialisationManager.instance.Save();
+
+		EngineHost.Reset();
+		Assert.Equal(tint, enter().color);
+	}
+
 	// ---- Job 11: audio ----
 
 	[Fact]

@@ -366,6 +366,111 @@ public class StoryInteractionTests : IDisposable {
 		Assert.Same(MusicController.playingInstance.moods[1].clip, MusicController.playingInstance.audio.clip);
 	}
 
+	[Fact]
+	public void ConditionEvents_HoldTheChain_UntilTheGameDoesTheirThing() {
+		StoryEventManager story = null, other = null;
+		SpeakInteraction candle = null;
+		ProximityTrigger gate = null;
+		InventoryButton button = null;
+		Room(() => {
+			candle = Thing<SpeakInteraction>("Candle", new Vector2(1, -2));
+			candle.dialogue = Say("a candle");
+			SpeakInteraction book = Thing<SpeakInteraction>("Book", new Vector2(3, -2));
+			gate = new GameObject("Gate").AddComponent<ProximityTrigger>();
+			GameObject bertram = GameObject.Find("Bertram");
+			bertram.tag = "Bertram";
+			GameObject foot = Child(bertram, "Foot");
+			foot.tag = "FootCollider";
+			foot.layer = gate.gameObject.layer = 9;   // off the tap mask, so taps reach the floor
+			foot.transform.position = bertram.transform.position;
+			foot.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+			gate.transform.position = new Vector3(6, -3, 0);
+			gate.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			button = new GameObject("Button").AddComponent<InventoryButton>();
+			button.inventoryGUI = GameObject.Find("Inventory").GetComponent<InventoryGUI>();
+			other = Add<StoryEventManager>(new GameObject("Other"), "Other");
+			other.events.Add(Ev<HasTokenConditionStoryEvent>(e => e.token = "other"));
+			story = Chain(
+				Ev<EitherInteractionsHasRunConditionStoryEvent>(e => e.interactions = new Interaction[] { book, candle }),
+				Ev<InventoryInteractionConditionStoryEvent>(e => e.interactionType = InventoryInteractionConditionStoryEvent.InteractionType.Open),
+				Ev<InventoryInteractionConditionStoryEvent>(e => e.interactionType = InventoryInteractionConditionStoryEvent.InteractionType.Close),
+				Ev<InventorySelectItemConditionEvent>(),
+				Ev<ProximityConditionStoryEvent>(e => e.proximityInteraction = gate),
+				Ev<StoryChainEndedConditionStoryEvent>(e => e.storyChain = other),
+				Ev<GiveTokenStoryEvent>(e => e.token = "done"));
+		});
+		GameObject prefab = EngineHost.CreatePrefab("Slot");
+		prefab.AddComponent<UI2DSprite>();
+		prefab.AddComponent<TweenScale>();
+		InventoryGUIItem slot = prefab.AddComponent<InventoryGUIItem>();
+		slot.selectScaleCurve = slot.deselectScaleCurve = AnimationCurve.Linear(0, 1, 0.1f, 1);
+		InventoryGUI.instance.guiItemPrefab = slot;
+		InventoryManager.instance.database.items[0].sprite = Resources.Load<Sprite>("key");
+		InventoryManager.instance.AddItemByName("Key", false);
+		// Each wait holds the chain until the game does its deed, then the chain moves on.
+		Action[] deeds = {
+			() => Tap(new Vector2(1, -2)),
+			() => button.OnDrag(Vector2.right),
+			() => button.OnDrag(Vector2.left),
+			() => GameObject.Find("Key").SendMessage("OnClick"),
+			() => Tap(new Vector2(6, -3)),
+			() => TokenManager.instance.AddToken("other"),
+		};
+		Func<bool>[] done = {
+			() => candle.hasActivated,
+			() => InventoryGUI.instance.Opened,
+			() => !InventoryGUI.instance.Opened,
+			() => InventoryManager.instance.IsItemSelected("Key"),
+			() => gate.Triggered,
+			() => other.finished,
+		};
+		for (int i = 0; i < deeds.Length; i++) {
+			Run(0.5f);
+			Assert.Equal(i, story.currentIndex);
+			deeds[i]();
+			Run(4f);
+			Assert.True(done[i]());
+			Assert.Equal(i + 1, story.currentIndex);
+		}
+		Assert.True(story.finished && TokenManager.instance.HasToken("done"));
+		Assert.Equal(new[] { "a candle" }, said);
+	}
+
+	[Fact]
+	public void OneShotEvents_MakeUnclickable_StopToIdle_AndSetAPassiveTalkMood() {
+		StoryEventManager story = null;
+		SpeakInteraction chair = null;
+		Room(() => {
+			MakeCharacter("Gavin", new Vector2(4, -3), null);
+			chair = Thing<SpeakInteraction>("Chair", new Vector2(3, -2));
+			chair.dialogue = Say("a chair");
+			story = Chain(
+				Ev<HasTokenConditionStoryEvent>(e => e.token = "stop"),
+				Ev<SetCharacterToIdleStoryEvent>(e => e.characterName = "Bertram"),
+				Ev<InteractionClickStateStoryEvent>(e => { e.interaction = chair; e.clickable = false; }),
+				Ev<SetCharacterToPassiveTalkState>(e => e.mood = DialogueMood.Happy));
+		});
+		Character bertram = Get("Bertram"), gavin = Get("Gavin");
+		Transform walk = bertram.transform.Find("WalkSprite"), talk = gavin.transform.Find("TalkSprite");
+		TapAndRun(new Vector2(6, -2), 0.5f);
+		Assert.NotNull(walk.GetComponent<Animator>());
+		Assert.False(talk.gameObject.activeSelf);
+		TokenManager.instance.AddToken("stop");
+		EngineHost.Step();
+		Assert.True(story.finished);
+		Vector2 stoppedAt = bertram.transform.GetPosition2D();
+		Run(1f);
+		AssertAt(stoppedAt, bertram);
+		Assert.True(stoppedAt.x < 0);
+		Assert.Null(walk.GetComponent<Animator>());
+		Assert.False(chair.clickable || chair.GetComponent<Collider2D>().enabled);
+		Assert.True(talk.gameObject.activeSelf && !gavin.transform.Find("WalkSprite").gameObject.activeSelf);
+		Assert.True(talk.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PassiveHappy_E"));
+		TapAndRun(new Vector2(3, -2), 3f);
+		Assert.False(chair.hasActivated);
+		Assert.Empty(said);
+	}
+
 	// ---- Job 3: interactions on tap ----
 
 	[Fact]
