@@ -336,8 +336,6 @@ public class CharacterTests {
 		GameObject spawner = null, menu = null;
 		Font font = new Font();
 		Texture2D clear = new Texture2D();
-		// The engine stand-in keeps the cursor texture to itself.
-		Func<object> cursor = () => typeof(Cursor).GetField("texture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
 		ParticleSystem smoke = null;
 		EngineHost.BuildScene(() => {
 			GameObject row = Go("Row");
@@ -364,9 +362,9 @@ public class CharacterTests {
 		Assert.Equal(FilterMode.Point, font.material.mainTexture.filterMode);
 		Assert.Equal("Middleground", smoke.renderer.sortingLayerName);
 		Assert.Equal(30, Application.targetFrameRate);
-		Assert.Same(clear, cursor());
+		Assert.Same(clear, EngineHost.cursorTexture);
 		Go("System cursor").AddComponent<CursorManager>();
-		Assert.Null(cursor());
+		Assert.Null(EngineHost.cursorTexture);
 		EngineHost.PressKey(KeyCode.H);
 		EngineHost.Step();
 		Assert.False(menu.activeSelf);

@@ -19,6 +19,7 @@ namespace UnityEngine {
 
 		public static readonly List<string> openedUrls = new List<string>();   // Application.OpenURL
 		public static readonly List<string> screenshots = new List<string>();   // Application.CaptureScreenshot paths
+		public static Texture2D cursorTexture { get { return Cursor.texture; } }   // Cursor.SetCursor's texture
 		public static readonly List<string> errors = new List<string>();   // Debug.LogError/LogException messages since Reset
 		public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
 
