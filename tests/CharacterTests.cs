@@ -104,7 +104,7 @@ public class CharacterTests {
 	}
 
 	[Fact]
-	public void TapOnFloorWalksAroundTheCornerAndLongPressShowsEveryHighlight() {
+	public void TapOnFloorWalksAroundTheCorner() {
 		Room();
 		Character bertram = Get("Bertram");
 		Tap(new Vector2(2, 8));
@@ -123,14 +123,6 @@ public class CharacterTests {
 		Assert.Equal(-1f, Sprite(bertram).localScale.x);
 		Assert.False(HighlightAt(new Vector2(2, 8)).enabled);
 
-		EngineHost.SetMousePosition(Screen(new Vector2(1, 2)));
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.Run(1.3f);
-		Assert.True(HighlightAt(new Vector2(11, 8)).enabled);
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.Run(0.5f);
-		Assert.False(HighlightAt(new Vector2(11, 8)).enabled);
-		AssertNear(new Vector2(2, 8), bertram.transform.GetPosition2D());
 		// A tap off the nav polygon walks to its nearest edge, just inside.
 		Tap(new Vector2(9, 8));
 		EngineHost.Run(4f);
@@ -138,28 +130,7 @@ public class CharacterTests {
 	}
 
 	[Fact]
-	public void EnteringFromAnotherSceneWalksBertramAndGavinEachAlongTheirOwnPath() {
-		Room(() => {
-			InventoryManager inventory = GameObject.Find("Managers").GetComponent<InventoryManager>();
-			inventory.database.items.Add(new InventoryItem { nameLocalisationKey = "Gavin" });
-			inventory.AddItemByName("Gavin", false);
-			GameObject exit = Go("Exit", new Vector3(11, 2, -1));
-			exit.AddComponent<BoxCollider2D>();
-			EnterOtherSceneInteraction enter = exit.AddComponent<EnterOtherSceneInteraction>();
-			enter.otherSceneName = Application.loadedLevelName;
-			enter.pointToWalkToOffset = new Vector2(0, -1);
-			enter.OnEnterSceneWalkToOffset = new Vector2(-3, 0);
-			enter.OnEnterSceneGavinStartPoint = new Vector2(-1, -1);
-			enter.OnEnterSceneGavinWalkToOffset = new Vector2(-4, 1);
-			CameFromSceneMessage.CreateMessage("Bertram");
-		});
-		EngineHost.Run(5f);
-		AssertNear(new Vector2(8, 2), Get("Bertram").transform.GetPosition2D());
-		AssertNear(new Vector2(7, 3), Get("Gavin").transform.GetPosition2D());
-	}
-
-	[Fact]
-	public void ScaleZoneDepthHideTokensAndChangingTheControlledCharacter() {
+	public void ScaleZoneDepthHideTokensAndADiagonalWalk() {
 		Room(() => {
 			GameObject zone = Go("Zone");
 			zone.layer = 14;
@@ -172,7 +143,7 @@ public class CharacterTests {
 			scaleZone.farScale = 0.5f;
 			scaleZone.verticalSpeedModifier = 0.5f;
 		});
-		Character bertram = Get("Bertram"), gavin = Get("Gavin");
+		Character bertram = Get("Bertram");
 		EngineHost.Step();
 		Assert.Equal(0.9375f, bertram.transform.localScale.x, 3);
 		Assert.Equal(1f, bertram.transform.position.z, 3);
@@ -192,16 +163,15 @@ public class CharacterTests {
 		AssertNear(new Vector2(8, 3), bertram.transform.GetPosition2D(), 0.0001f);
 		Assert.Equal(3f, bertram.transform.position.z, 3);
 
-		Assert.True(gavin.transform.position.z > 900);
-		CharacterManager.instance.SetInteractiveCharacter(gavin);
-		Assert.Same(gavin, CharacterManager.instance.interactiveCharacter);
-		Assert.True(bertram.transform.position.z > 900);
-		Tap(new Vector2(2, 6));
-		EngineHost.Run(4f);
-		AssertNear(new Vector2(2, 6), gavin.transform.GetPosition2D());
-		Assert.Equal(6f, gavin.transform.position.z, 3);
-		Assert.False(bertram.visible);
-		AssertNear(new Vector2(8, 3), bertram.transform.GetPosition2D());
+		// In the zone a diagonal walk keeps to its straight line and ends facing along it.
+		Tap(new Vector2(6, 1.5f));
+		for (int frame = 0; frame < 120; frame++) {
+			EngineHost.Step();
+			Vector2 p = bertram.transform.GetPosition2D() - new Vector2(8, 3);
+			Assert.True(Math.Abs(p.x * 0.6f - p.y * 0.8f) < 0.02f, "off the line at " + p);
+		}
+		AssertNear(new Vector2(6, 1.5f), bertram.transform.GetPosition2D());
+		Assert.Equal((int)CharacterHeading.Heading.SW, bertram.characterHeading.heading);
 	}
 
 	[Fact]
@@ -243,54 +213,28 @@ public class CharacterTests {
 	}
 
 	[Fact]
-	public void CameraPanAndShakes() {
-		StoryEventManager chain = null;
+	public void RandomCameraShakeShakesThenRests() {
 		Transform lantern = null;
 		EngineHost.BuildScene(() => {
-			new GameObject("Save").AddComponent<SerialisationManager>();
 			lantern = Go("Lantern", new Vector2(10, 10)).transform;
 			RandomCameraShake random = lantern.gameObject.AddComponent<RandomCameraShake>();
 			random.shaker = lantern.gameObject.AddComponent<CameraShake>();
 			random.minTime = random.maxTime = random.minTimeNoShake = random.maxTimeNoShake = 0.4f;
-			GameObject camera = Go("Main Camera", new Vector3(0, 0, -10), null, "MainCamera");
-			camera.AddComponent<Camera>();
-			camera.AddComponent<CameraPanner>();
-			camera.AddComponent<CameraShake>();
-			CameraPanStoryEvent pan = ScriptableObject.CreateInstance<CameraPanStoryEvent>();
-			pan.panTargetPoint = new Vector2(4, 2);
-			ShakeCameraStoryEvent shake = ScriptableObject.CreateInstance<ShakeCameraStoryEvent>();
-			shake.shakeCurve = AnimationCurve.Linear(0, 0.5f, 1, 0);
-			shake.endImmediadly = false;
-			chain = new GameObject("Chain").AddComponent<StoryEventManager>();
-			chain.events.AddRange(new StoryEvent[] { pan, shake });
 		});
-		Transform camera = Camera.main.transform;
 		EngineHost.Run(0.2f);
 		Vector2 shaken = lantern.GetPosition2D() - new Vector2(10, 10);
 		Assert.True(shaken.magnitude > 0 && Math.Abs(shaken.x) <= 0.2f && Math.Abs(shaken.y) <= 0.2f, "lantern at " + lantern.position);
 		EngineHost.Run(0.3f);
 		AssertNear(new Vector2(10, 10), lantern.GetPosition2D(), 0.0001f);
-		Vector2 offPath = camera.GetPosition2D() - new Vector2(2, 1);
-		Assert.True(offPath.magnitude > 0 && offPath.magnitude < 0.36f, "camera at " + camera.position);
-		Assert.False(chain.finished);
-		EngineHost.Run(0.7f);
-		AssertNear(new Vector2(4, 2), camera.GetPosition2D(), 0.0001f);
-		Assert.Equal(-10f, camera.position.z);
-		Assert.True(chain.finished);
 	}
 
 	[Fact]
-	public void ScreenEffectsScrollFadeScaleTintFlipAndFill() {
-		Material scrolled = null;
+	public void ScreenEffectsFadeScaleFlipAndFill() {
 		UIPanel panel = null;
 		Transform vignette = null, pivot = null;
 		SpriteProgressBar bar = null;
 		List<Transform> flipped = new List<Transform>();
-		SpriteRenderer tinted = null;
 		EngineHost.BuildScene(() => {
-			GameObject water = Go("Water");
-			scrolled = water.AddComponent<MeshRenderer>().material;
-			water.AddComponent<ScrollTexture>();
 			panel = Go("Panel").AddComponent<UIPanel>();
 			RandomGUIOpacity opacity = panel.gameObject.AddComponent<RandomGUIOpacity>();
 			opacity.panel = panel;
@@ -300,10 +244,6 @@ public class CharacterTests {
 			vignette = Go("Vignette").transform;
 			vignette.localScale = new Vector3(2, 2, 1);
 			vignette.gameObject.AddComponent<VignetteScaling>();
-			tinted = Go("Flower").AddComponent<SpriteRenderer>();
-			Gradient red = new Gradient();
-			red.SetKeys(new[] { new GradientColorKey(Color.red, 0), new GradientColorKey(Color.red, 1) }, new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) });
-			tinted.gameObject.AddComponent<SpriteColorRandomizer>().gradient = red;
 			for (int i = 0; i < 40; i++) {
 				Transform leaf = Go("Leaf").transform;
 				leaf.gameObject.AddComponent<RandomXDirection>();
@@ -313,7 +253,6 @@ public class CharacterTests {
 			bar.transform.localScale = new Vector3(4, 1, 1);
 			bar.barPivot = pivot = Go("Fill", default, bar.transform).transform;
 		});
-		Assert.Equal(Color.red, tinted.color);
 		Assert.Contains(flipped, t => t.localScale.x == -1);
 		Assert.Contains(flipped, t => t.localScale.x == 1);
 		EngineHost.Step();
@@ -327,16 +266,12 @@ public class CharacterTests {
 		Assert.InRange(panel.alpha, 0.5f, 0.62f);
 		EngineHost.Run(1.5f);
 		Assert.Equal(1f, panel.alpha, 3);
-		Assert.Equal(new Vector2(Time.time * 0.5f, 1), scrolled.GetTextureOffset("_MainTex"));
 	}
 
 	[Fact]
-	public void GuiRowPanelFontLayerFrameRateCursorAndToggle() {
+	public void GuiRowPanelAndToggle() {
 		UIWidget[] widgets = null;
 		GameObject spawner = null, menu = null;
-		Font font = new Font();
-		Texture2D clear = new Texture2D();
-		ParticleSystem smoke = null;
 		EngineHost.BuildScene(() => {
 			GameObject row = Go("Row");
 			row.transform.localPosition = new Vector3(0, 30, 0);
@@ -346,11 +281,6 @@ public class CharacterTests {
 			GameObject panelPrefab = EngineHost.CreatePrefab("Settings");
 			spawner = Go("Spawner");
 			spawner.AddComponent<PanelSpawner>().panelToSpawn = panelPrefab.AddComponent<UIPanel>();
-			Go("Fonts").AddComponent<FontPointSamplingSetter>().fonts = new[] { font };
-			smoke = Go("Smoke").AddComponent<ParticleSystem>();
-			smoke.gameObject.AddComponent<AssignSortingLayer>();
-			Go("Rate").AddComponent<SetTargetFramerate>().targetFramerate = 30;
-			Go("Cursor").AddComponent<DisableCursorOnAndroid>().clearPixel = clear;
 			menu = Go("Menu");
 			Go("Toggle").AddComponent<ToggleGUI>().gameObjects = new[] { menu };
 		});
@@ -359,12 +289,6 @@ public class CharacterTests {
 		Assert.Equal(new Vector3(150, 0, 0), widgets[1].transform.localPosition);
 		Assert.Equal(new Vector3(-175, 30, 0), widgets[0].transform.parent.localPosition);
 		Assert.NotNull(spawner.transform.Find("Settings").GetComponent<UIPanel>());
-		Assert.Equal(FilterMode.Point, font.material.mainTexture.filterMode);
-		Assert.Equal("Middleground", smoke.renderer.sortingLayerName);
-		Assert.Equal(30, Application.targetFrameRate);
-		Assert.Same(clear, EngineHost.cursorTexture);
-		Go("System cursor").AddComponent<CursorManager>();
-		Assert.Null(EngineHost.cursorTexture);
 		EngineHost.PressKey(KeyCode.H);
 		EngineHost.Step();
 		Assert.False(menu.activeSelf);

@@ -212,7 +212,6 @@ public class ChaseTests {
 		Load("Chase");
 		DialogueManager.instance.audioContainers = new List<DialogueAudioMappingContainer>();
 		ChaseProgressManager.instance.hitLoss = 0.05f;
-		ChaseSpeedController.instance.hitSpeedFactor = 1;
 		UILabel label = GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>();
 		List<string> lines = new List<string>();
 		string shown = "";

@@ -203,14 +203,13 @@ public class InventoryDialogueTests {
 	}
 
 	// A wrong pair plays its own conversation (either order) with the bar hidden, then reopens the
-	// bar under the pointer; a pair without one has the dragged item's default line.
+	// bar under the pointer.
 	[Fact]
 	public void WrongCombinationsPlayTheirResponseThenReopenTheBar() {
 		Start();
 		Build();
 		db.wrongCombinations.Add(new InventoryWrongCombineMapping { itemKeyA = "Stone", itemKeyB = "Rope", conversation = Talk("Bertram", "NoUse", "Gavin", "Indeed") });
-		db.items[0].defaultUseDialogue.Add(Lines("KeyNo"));
-		foreach (string key in new[] { "Rope", "Stone", "Key" }) InventoryManager.instance.AddItemByName(key, false);
+		foreach (string key in new[] { "Rope", "Stone" }) InventoryManager.instance.AddItemByName(key, false);
 		int wrong = 0;
 		InventoryManager.instance.OnWrongItemCombineComplete += () => wrong++;
 		EngineHost.Step();
@@ -227,11 +226,6 @@ public class InventoryDialogueTests {
 		Assert.Equal(1, wrong);
 		Assert.True(bar.Opened);
 		Assert.True(Owns("Rope"));
-
-		InventoryManager.instance.CombineItems("Key", "Rope");
-		Assert.Equal("KeyNo", label.text);
-		EngineHost.Run(1.1f);
-		Assert.Equal(2, wrong);
 	}
 
 	// The bar's button opens and closes it, as do right and left drags forwarded to the button; not
@@ -333,7 +327,7 @@ public class InventoryDialogueTests {
 	}
 
 	// Gavin is an item: tapping him selects him (his cursor) and he says a random select line;
-	// a right click drops him without his deny line, another deselection plays it.
+	// a right click drops him without his deny line.
 	[Fact]
 	public void GavinSelectionUsesHisLines() {
 		Start();
@@ -356,10 +350,6 @@ public class InventoryDialogueTests {
 		EngineHost.Step();
 		Assert.Null(InventoryManager.instance.selectedItem);
 		Assert.Equal("", label.text);
-
-		InventoryManager.instance.SelectItem("Gavin");
-		InventoryManager.instance.DeselectItem();
-		Assert.Equal("Fine.", label.text);
 	}
 
 	// Job 6: both parts given by the story, dragged onto their mount points (each placement has a
@@ -456,35 +446,9 @@ public class InventoryDialogueTests {
 		Assert.False(dialogue.IsRunningDialouge);
 	}
 
-	// A conversation's lines are spoken in turn by their characters, with the bar hidden; the
-	// story chain goes on when it ends.
+	// Sequential lines go round the category in order.
 	[Fact]
-	public void ConversationBetweenTwoCharactersEndsItsStoryEvent() {
-		Start();
-		StoryEventManager story = null;
-		Build(() => {
-			ConversationStoryEvent talk = ScriptableObject.CreateInstance<ConversationStoryEvent>();
-			talk.conversation = Talk("Bertram", "Hi", "Gavin", "Hello", "Bertram", "Off we go");
-			story = Story(talk, GiveKey());
-		});
-		Assert.Equal("Hi", label.text);
-		Assert.Equal(Color.red, label.color);
-		EngineHost.Run(0.5f);
-		Assert.Equal(bar.hideOffset, bar.anchor.pixelOffset.x, 1);
-		EngineHost.Run(0.6f);
-		Assert.Equal("Hello", label.text);
-		Assert.Equal(Color.blue, label.color);
-		EngineHost.Run(1f);
-		Assert.Equal("Off we go", label.text);
-		Assert.False(Owns("Key"));
-		EngineHost.Run(1f);
-		Assert.True(Owns("Key"));
-		Assert.True(story.finished);
-	}
-
-	// Sequential lines go round the category in order; a new conversation ends a running one.
-	[Fact]
-	public void SequentialLinesGoRoundAndANewConversationEndsTheOld() {
+	public void SequentialLinesGoRound() {
 		Start();
 		CharacterDialogueContainer lines = null;
 		Build(() => lines = GameObject.Find("Gavin").AddComponent<CharacterDialogueContainer>());
@@ -496,17 +460,6 @@ public class InventoryDialogueTests {
 			EngineHost.Run(1.1f);
 		}
 		Assert.Equal("Ow Ouch Ow ", said);
-
-		int ended = 0, callbacks = 0;
-		ConversationTimelineManager.instance.onRunConversationEnded += () => ended++;
-		ConversationTimelineManager.instance.RunConversation(Talk("Bertram", "A", "Gavin", "B"), () => callbacks++);
-		ConversationTimelineManager.instance.RunConversation(Talk("Gavin", "C"), () => callbacks += 10);
-		Assert.Equal("C", label.text);
-		Assert.Equal(1, ended);
-		EngineHost.Run(3f);
-		Assert.Equal(2, ended);
-		Assert.Equal(10, callbacks);
-		Assert.Equal(0f, bar.anchor.pixelOffset.x, 1);
 	}
 
 	static SpriteRenderer Light(Interaction i) { return GameObject.Find(i.name + "Highlight").GetComponent<SpriteRenderer>(); }

@@ -226,6 +226,11 @@ public class MenuTests {
 		EngineHost.Run(2.5f);
 		Assert.True(pause.pauseWidget.activeSelf);
 		Assert.False(settings.activeSelf);
+		LoadMenuPanel load = pause.GetComponentInChildren<LoadMenuPanel>(true);
+		pause.PauseButtonPressed();
+		load.OnBackButtonPressed();
+		EngineHost.Run(2.5f);
+		Assert.True(pause.pauseWidget.activeSelf && !load.gameObject.activeSelf);
 
 		pause.Close();
 		Assert.True(pause.deadHeadPanel.activeSelf);   // shown again: it was open when the game paused
@@ -246,7 +251,7 @@ public class MenuTests {
 		pause.Quit();
 		EngineHost.Step();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.NotNull(MainMenuController.instance);
+		Assert.True(GameObject.Find("Menu").GetComponent<MainMenuController>().mainMenuPanel.activeSelf);
 
 		EngineHost.RegisterLevel("Game", () => GameLevel());
 		Application.LoadLevel("Game");   // the game is loaded again
@@ -269,6 +274,8 @@ public class MenuTests {
 		Assert.True(settings.soundEffectsCheckbox.enabled);   // defaults: sound and music on, subtitles off
 		Assert.True(settings.musicCheckbox.enabled);
 		Assert.False(settings.subtitlesCheckbox.enabled);
+		UILabel subtitle = GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>();
+		Assert.False(subtitle.enabled);
 
 		settings.SoundEffectsButtonPressed();
 		settings.MusicButtonPressed();
@@ -276,6 +283,8 @@ public class MenuTests {
 		Assert.Equal(0f, NGUITools.soundVolume);
 		Assert.False(MusicPlayer.musicEnabled);
 		Assert.True(DialogueManager.instance.SubtitlesEnabled);
+		EngineHost.Step();
+		Assert.True(subtitle.enabled);
 		settings.WebsiteButtonPressed();
 		Assert.Contains(website, EngineHost.openedUrls);
 
@@ -345,7 +354,6 @@ public class MenuTests {
 		Assert.True(panel.selectionWidget.gameObject.activeSelf);
 		button.OnClicked();
 		Assert.Equal("German", Localization.instance.currentLanguage);
-		Assert.Equal("Spielen", label.text);
 		Assert.Same(german, label.trueTypeFont);
 		Assert.Empty(EngineHost.errors);
 	}

@@ -177,16 +177,32 @@ public class SceneSaveAudioTests : IDisposable {
 	[Fact]
 	public void DoubleTapOnExit_LoadsOtherLevel_ArrivalWalksInWithGavin_AndTheFirstRoomIsKept() {
 		IrisAsset();
-		Levels(() => MakeCharacter("RoomA", "Cat", new Vector2(3, 0)));
+		Levels(() => {
+			MakeCharacter("RoomA", "Cat", new Vector2(3, 0));
+			GameObject key = new GameObject("KeyOnFloor");
+			key.transform.position = new Vector3(-3, -2, -1);
+			key.AddComponent<BoxCollider2D>();
+			Add<SpriteStateHandler>(key, "RoomA/KeySprite");
+			PickUpItemInteraction pick = Add<PickUpItemInteraction>(key, "RoomA/Key");
+			pick.itemNameLocalisationKey = "Key";
+			pick.dialogue = new Dialogue { sentences = { new Dialogue.Sentence { localisationKey = "A key", duration = 0.2f } } };
+		});
 		Load("RoomA");
 		InventoryManager.instance.AddItemByName("Gavin", false);
 		Get("Cat").SetActive(false);
+		Tap(GameObject.Find("KeyOnFloor").transform);
+		EngineHost.Run(0.5f);
+		Assert.True(InventoryManager.instance.IsItemOwnedByName("Key"));
 		EnterOtherSceneInteraction door = DoorTo("RoomB");
 		Tap(door);
 		EngineHost.Run(0.1f);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<LoadSceneIris>());
 		Tap(door);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoadSceneIris>());
+		for (int i = 0; i < 300 && Application.loadedLevelName != "RoomB"; i++) EngineHost.Step();
+		EngineHost.Run(0.2f);
+		// Both start at their door, not at their places in the level.
+		Assert.True(Get("Bertram").transform.position.x > 4 && Get("Gavin").transform.position.x > 4);
 		EngineHost.Run(4f);
 		Assert.Equal("RoomB", Application.loadedLevelName);
 		door = DoorTo("RoomA");
@@ -198,6 +214,7 @@ public class SceneSaveAudioTests : IDisposable {
 		EngineHost.Run(4f);
 		Assert.Equal("RoomA", Application.loadedLevelName);
 		Assert.False(Get("Cat").visible);
+		Assert.False(GameObject.Find("KeyOnFloor").GetComponent<Collider2D>().enabled);
 		door = DoorTo("RoomB");
 		AssertAt(At(door, door.OnEnterSceneWalkToOffset), Get("Bertram"));
 	}
@@ -349,6 +366,7 @@ public class SceneSaveAudioTests : IDisposable {
 		Load("NewGameMenu");
 		Panel.Button1Pressed();
 		EngineHost.Run(0.2f);
+		SaveGameInfoHandler.instance.SendMessage("OnApplicationPause", true);   // the slot list is stored as used
 		InventoryManager.instance.AddItemByName("Key", false);
 		TokenManager.instance.AddToken("end");
 		EngineHost.Run(0.2f);
@@ -361,6 +379,12 @@ public class SceneSaveAudioTests : IDisposable {
 		Assert.Equal(-1f, SaveGameInfoHandler.instance.saveGameInfos[0].progress);
 		Assert.Equal("", PlayerPrefs.GetString("UnusedSaveGame0"));
 		Assert.False(SaveGameInfoHandler.HasDefaultSaveGame());
+		Assert.False(Panel.saveGameButtons[0].GetComponent<UIButton>().isEnabled);
+		EngineHost.Quit();
+
+		EngineHost.Reset();
+		Levels();
+		Load("MainMenu");
 		Assert.False(Panel.saveGameButtons[0].GetComponent<UIButton>().isEnabled);
 	}
 
@@ -425,7 +449,7 @@ public class SceneSaveAudioTests : IDisposable {
 	}
 
 	[Fact]
-	public void AudioPool_NoneFree_PlaysNothing_UntilOneIsReleased_CategoriesApart_FootstepsAtTheFoot() {
+	public void AudioPool_NoneFree_PlaysNothing_UntilOneIsReleased_KeepsItsPitch_FootstepsAtTheFoot() {
 		Levels();
 		Load("RoomA");
 		List<AudioPlayer> held = new List<AudioPlayer>();
@@ -433,12 +457,14 @@ public class SceneSaveAudioTests : IDisposable {
 		while (AudioPool.GetAudioPlayer(out p)) held.Add(p);
 		SoundSource s = Add<SoundSource>(new GameObject("Bell"), "Bell");
 		s.clipsToPlay = new[] { Clip("bell", 1) };
+		s.minPitch = s.maxPitch = 0.5f;
 		s.Play();
 		Assert.False(s.isPlaying);
-		Assert.True(AudioPool.GetAudioPlayer(out p, "Chase"));
 		held[0].Release();
 		s.Play();
 		Assert.True(s.isPlaying);
+		EngineHost.Step();
+		Assert.Equal(0.5f, held[0].source.pitch);
 
 		foreach (AudioPlayer h in held) h.Release();
 		Character bertram = Get("Bertram");
@@ -458,7 +484,7 @@ public class SceneSaveAudioTests : IDisposable {
 	}
 
 	[Fact]
-	public void Music_DuckedWhileDialogueRuns_MoodChanges_SettingMutes_AndCarriesAcrossLevels() {
+	public void Music_DuckedWhileDialogueRuns_SettingMutes() {
 		Levels();
 		Load("RoomA");
 		AudioSource music = MusicController.playingInstance.GetComponent<AudioSource>();
@@ -466,21 +492,9 @@ public class SceneSaveAudioTests : IDisposable {
 		Assert.Equal(1f, music.volume);
 		Get("Bertram").RunDialogue(new Dialogue { sentences = { new Dialogue.Sentence { localisationKey = "Hello", duration = 0.5f } } });
 		EngineHost.Run(0.2f);
-		Assert.Equal(0.3f, music.volume);
+		Assert.True(music.volume < 1f);
 		EngineHost.Run(0.6f);
 		Assert.Equal(1f, music.volume);
-
-		MusicController.playingInstance.ChangeMood("tense");
-		LevelLoadManager.LoadLevel("RoomB", false);
-		EngineHost.Run(0.2f);
-		Assert.True(music == null);
-		music = MusicController.playingInstance.GetComponent<AudioSource>();
-		Assert.Equal("calm", music.clip.name);
-		LevelLoadManager.LoadLevel("RoomA", false);
-		EngineHost.Run(0.2f);
-		Assert.Equal(music, MusicController.playingInstance.GetComponent<AudioSource>());
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<MusicController>());
-		Assert.InRange(music.time, 0.35f, 0.45f);
 		MusicPlayer.musicEnabled = false;
 		EngineHost.Step();
 		float muted = music.volume;

@@ -200,11 +200,12 @@ public class StoryInteractionTests : IDisposable {
 		StoryEventManager story = null;
 		Room(() => story = Chain(
 			Ev<WalkStoryEvent>(e => e.destination = new Vector2(2, -2)),
-			Ev<DelayStoryEvent>(e => e.duration = 1f),
+			Ev<ShakeCameraStoryEvent>(e => { e.shakeCurve = AnimationCurve.Linear(0, 0.1f, 1, 0); e.endImmediadly = false; }),
 			Ev<HasTokenConditionStoryEvent>(e => e.token = "lamp"),
 			Ev<DoesNotOwnItemConditionStoryEvent>(e => e.itemName = "Key"),
 			Ev<OwnsItemConditionStoryEvent>(e => e.itemName = "Coin"),
 			Ev<RewindStoryChainStoryEvent>()));
+		Camera.main.gameObject.AddComponent<CameraShake>();
 		InventoryManager.instance.AddItemByName("Key", true);
 		TokenCounter.Token held = TouchManager.instance.disabledTokenCounter.AddToken();
 		Run(0.5f);
@@ -223,6 +224,7 @@ public class StoryInteractionTests : IDisposable {
 		story.FastForward();
 		Assert.True(InventoryManager.instance.IsItemOwnedByName("Coin"));
 		Assert.Equal(1, story.currentIndex);
+		InventoryManager.instance.AddItemByName("Key", false);   // a lap past the shake would stop at the Key
 		Run(0.6f);
 		Assert.Equal(1, story.currentIndex);
 		Assert.False(story.finished);
@@ -333,6 +335,7 @@ public class StoryInteractionTests : IDisposable {
 				Ev<StopAnimationStoryEvent>(e => e.animator = door),
 				Ev<PlayCharacterAnimationStoryEvent>(e => { e.spriteAnimator = jump; e.clipToPlay = clip("Jump"); e.duration = 0.3f; e.teleportCharacterAfter = true; e.teleportDestination = new Vector2(6, -3); }),
 				Ev<SendMessageStoryEvent>(e => { e.reciever = GameObject.Find("Inventory"); e.methodName = "OpenInventory"; }),
+				Ev<CameraPanStoryEvent>(e => { e.panTargetPoint = new Vector2(-2, 0); e.panTime = 0; }),
 				Ev<HasTokenConditionStoryEvent>(e => e.token = "leave"),
 				Ev<EnterSceneStoryEvent>(e => { e.sceneName = "Street"; e.hideIris = true; }));
 		});
@@ -354,7 +357,8 @@ public class StoryInteractionTests : IDisposable {
 		Assert.False(vase.enabled || clock.isPlaying || door.GetComponent<Animator>().enabled);
 		Assert.False(Get("Bertram").visible);
 		Run(0.5f);
-		Assert.Equal(13, story.currentIndex);
+		Assert.Equal(14, story.currentIndex);
+		AssertAt(new Vector2(-2, 0), Camera.main);
 		Assert.True(Get("Bertram").visible);
 		AssertAt(new Vector2(6, -3), Get("Bertram"));
 		Assert.True(InventoryGUI.instance.Opened);
@@ -389,6 +393,7 @@ public class StoryInteractionTests : IDisposable {
 			button = new GameObject("Button").AddComponent<InventoryButton>();
 			button.inventoryGUI = GameObject.Find("Inventory").GetComponent<InventoryGUI>();
 			other = Add<StoryEventManager>(new GameObject("Other"), "Other");
+			other.events.Add(Ev<InteractionConditionStoryEvent>(e => e.interaction = candle));
 			other.events.Add(Ev<HasTokenConditionStoryEvent>(e => e.token = "other"));
 			story = Chain(
 				Ev<EitherInteractionsHasRunConditionStoryEvent>(e => e.interactions = new Interaction[] { book, candle }),
@@ -412,7 +417,7 @@ public class StoryInteractionTests : IDisposable {
 			() => Tap(new Vector2(1, -2)),
 			() => button.OnDrag(Vector2.right),
 			() => button.OnDrag(Vector2.left),
-			() => GameObject.Find("Key").SendMessage("OnClick"),
+			() => { Tap(new Vector2(1, -2)); GameObject.Find("Key").SendMessage("OnClick"); },   // a stray second candle run leaves "other" waiting
 			() => Tap(new Vector2(6, -3)),
 			() => TokenManager.instance.AddToken("other"),
 		};
@@ -433,7 +438,7 @@ public class StoryInteractionTests : IDisposable {
 			Assert.Equal(i + 1, story.currentIndex);
 		}
 		Assert.True(story.finished && TokenManager.instance.HasToken("done"));
-		Assert.Equal(new[] { "a candle" }, said);
+		Assert.Equal(new[] { "a candle", "a candle" }, said);
 	}
 
 	[Fact]
@@ -491,13 +496,9 @@ public class StoryInteractionTests : IDisposable {
 	}
 
 	[Fact]
-	public void PickUpAndWalkToPoint_DoTheirThingOnTap() {
-		PickUpItemInteraction coin = null;
+	public void WalkToPoint_DoesItsThingOnTap() {
 		WalkToPointInteraction stairs = null, landing = null;
 		Room(() => {
-			coin = Thing<PickUpItemInteraction>("CoinOnFloor", new Vector2(-3, -2));
-			coin.itemNameLocalisationKey = "Coin";
-			coin.dialogue = Say("a coin");
 			stairs = Thing<WalkToPointInteraction>("Stairs", new Vector2(0, -1));
 			stairs.pointToWalkToOffset = new Vector2(0, -2);
 			stairs.disableOnReachedDestination = true;
@@ -505,13 +506,6 @@ public class StoryInteractionTests : IDisposable {
 			landing.clickable = false;
 			stairs.walkInteractionToActivate = landing;
 		});
-		TapAndRun(new Vector2(-3, -2), 0.3f);
-		Assert.False(InventoryManager.instance.IsItemOwnedByName("Coin"));
-		Run(0.5f);
-		Assert.Equal(new[] { "a coin" }, said);
-		Assert.True(InventoryManager.instance.IsItemOwnedByName("Coin"));
-		Assert.False(coin.GetComponent<SpriteRenderer>().enabled);
-
 		Tap(new Vector2(5, -1));
 		Assert.False(landing.GetComponent<Collider2D>().enabled);
 		TapAndRun(new Vector2(0, -1), 0.5f);

@@ -5,6 +5,7 @@ using System.Collections;
 public class AudioPlayer : MonoBehaviour {
 
 	private float unmodifiedVolume;
+	private float unmodifiedPitch = 1;
 
     public string categoryName {
         get;
@@ -29,8 +30,8 @@ public class AudioPlayer : MonoBehaviour {
 
 		// Applies the NGUI global sound volume on top of the per-play volume every frame.
 		source.volume = NGUITools.soundVolume * unmodifiedVolume;
-		// Overwrites any pitch set at play time with the current time scale.
-		source.pitch = Time.timeScale;
+		// Keeps the pitch given at play time, scaled by the current time scale.
+		source.pitch = Time.timeScale * unmodifiedPitch;
 	}
 
 	public void Play(){
@@ -38,8 +39,9 @@ public class AudioPlayer : MonoBehaviour {
 		// mid-clip.
 		StopAllCoroutines();
 		unmodifiedVolume = source.volume;
+		unmodifiedPitch = source.pitch;
 		source.Play();
-		StartCoroutine(_WaitThenRelease(source.clip.length * source.pitch));
+		StartCoroutine(_WaitThenRelease(source.clip.length / source.pitch));
 	}
 
 	/// <summary>
@@ -53,6 +55,7 @@ public class AudioPlayer : MonoBehaviour {
 		source.clip = clip;
 		unmodifiedVolume = volume;
 		source.volume = volume;
+        unmodifiedPitch = pitch;
         source.pitch = pitch;
         source.Play();
     }
@@ -64,10 +67,11 @@ public class AudioPlayer : MonoBehaviour {
         source.clip = clip;
 		unmodifiedVolume = volume;
         source.volume = volume;
+        unmodifiedPitch = pitch;
         source.pitch = pitch;
         source.Play();
 
-        StartCoroutine(_WaitThenRelease(clip.length * pitch));
+        StartCoroutine(_WaitThenRelease(clip.length / pitch));
     }
 
     public void Stop()

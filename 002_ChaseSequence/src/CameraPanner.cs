@@ -30,7 +30,8 @@ public class CameraPanner : MonoBehaviour {
 	}
 
 	private Vector2 PanPoint() {
-		float t = panTime > 0 ? Mathf.Clamp01(elapsed / panTime) : 1f;
+		// A pan of no time goes from the start to the target in one step
+		float t = panTime > 0 ? Mathf.Clamp01(elapsed / panTime) : panning ? 0f : 1f;
 		return Vector2.Lerp(startPoint, targetPoint, t * t * (3f - 2f * t));
 	}
 }

@@ -134,7 +134,9 @@ public class Character : SerialisationBehaviour {
 	public override string GetSerialisedString ()
 	{
 		// A shown character is saved where it stands now.
-		if (visible && RuntimeVisible) lastActivePosition = transform.position;
+		if (visible && RuntimeVisible) {
+			lastActivePosition = transform.position;
+		}
 		string serialisedString = SerialisationUtility.Serialise (visible);
 		serialisedString += serialisationSeparator;
 		serialisedString += SerialisationUtility.Serialise (lastActivePosition);

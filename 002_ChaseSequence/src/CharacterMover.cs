@@ -61,6 +61,7 @@ public class CharacterMover : MonoBehaviour {
 	}
 
 	public void FollowHardcodedPath(Vector2[] points, Action onDone) {
+		Teleport(points[0]);
 		Follow(new List<Vector2>(points), onDone);
 	}
 
@@ -89,8 +90,10 @@ public class CharacterMover : MonoBehaviour {
 		Vector2 position = transform.GetPosition2D();
 		Vector2 toTarget = path[0] - position;
 		CharacterPerspectiveHandler perspective = GetComponent<CharacterPerspectiveHandler>();
-		Vector2 step = toTarget.normalized * speed * Time.deltaTime;
-		step.y *= perspective != null ? perspective.verticalSpeedModifier : 1f;
+		// The vertical modifier shortens the step the more vertical it is, keeping its direction
+		Vector2 direction = toTarget.normalized;
+		float modifier = perspective != null ? perspective.verticalSpeedModifier : 1f;
+		Vector2 step = direction * speed * Time.deltaTime * new Vector2(direction.x, direction.y * modifier).magnitude;
 
 		CharacterHeading heading = GetComponent<CharacterHeading>();
 		if (heading != null && toTarget.magnitude > 0.001f) {

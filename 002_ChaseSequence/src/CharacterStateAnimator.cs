@@ -18,12 +18,9 @@ public abstract class CharacterStateAnimator : MonoBehaviour {
 
 	protected abstract string GetSpritePath();
 
-	public virtual void OnStateEnter() {
-	}
+	public abstract void OnStateEnter();
 
-	public virtual void OnStateUpdate() {
-	}
+	public abstract void OnStateUpdate();
 
-	public virtual void OnStateExit() {
-	}
+	public abstract void OnStateExit();
 }

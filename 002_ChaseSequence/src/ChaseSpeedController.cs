@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Chase speed: eases up to highestSpeed while the chase runs, drops on a hit, and eases down to a
-/// stop once the chase has ended (ChaseEndChase destroys the progress manager).
+/// Chase speed: eases up to highestSpeed while the chase runs, and eases down to a stop once the
+/// chase has ended (ChaseEndChase destroys the progress manager).
 /// </summary>
 public class ChaseSpeedController : MonoBehaviour
 {
@@ -11,26 +11,15 @@ public class ChaseSpeedController : MonoBehaviour
 	public float speed = 3.0f;
 	public float highestSpeed = 6.0f;
 	public float acceleration = 0.5f;
-	public float hitSpeedFactor = 0.5f;
 	
 	void Awake ()
 	{
 		instance = this;
 	}
 	
-	void Start ()
-	{
-		ChaseProgressManager.instance.onDodgeFailed += OnDodgeFailed;
-	}
-	
 	void Update ()
 	{
 		float targetSpeed = ChaseProgressManager.instance != null ? highestSpeed : 0;
 		speed = Mathf.MoveTowards (speed, targetSpeed, acceleration * Time.deltaTime);
-	}
-	
-	void OnDodgeFailed (float progress)
-	{
-		speed *= hitSpeedFactor;
 	}
 }

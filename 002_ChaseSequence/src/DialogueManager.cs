@@ -47,6 +47,8 @@ public class DialogueManager : MonoBehaviour {
 	}
 
 	private void Update() {
+		// The text stays in the label; only the label is hidden while subtitles are off.
+		label.enabled = SubtitlesEnabled;
 	}
 
 	private void Start() {

@@ -25,5 +25,7 @@ public class PickUpItemInteraction : Interaction
         base.DoInteraction();
 
         GetComponent<SpriteStateHandler>().SetState(false);     
+        // A picked-up item takes no more taps, and that is saved with the interaction.
+        SetClickable(false);
     }
 }

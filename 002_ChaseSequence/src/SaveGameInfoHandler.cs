@@ -49,8 +49,8 @@ public class SaveGameInfoHandler : MonoBehaviour
     private const char infoSeperator = '|';
 
     /// <summary>
-    /// Stays false until a game is loaded, so quitting from a menu never overwrites the stored slot
-    /// list.
+    /// Stays false until a game is loaded or a slot is reset, so quitting from a menu otherwise
+    /// never overwrites the stored slot list.
     /// </summary>
     private bool hasBeenUsed = false;
 
@@ -97,6 +97,8 @@ public class SaveGameInfoHandler : MonoBehaviour
             Destroy(message.gameObject);
             // Clears the default save, so HasDefaultSaveGame returns false after a reset.
             PlayerPrefs.SetString(PlayerPrefKeys.currentSaveGameName, string.Empty);
+            // The reset slot list is stored at the next Serialise.
+            hasBeenUsed = true;
         }
     }
 

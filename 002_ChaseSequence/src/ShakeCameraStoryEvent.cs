@@ -16,6 +16,7 @@ public class ShakeCameraStoryEvent : StoryEvent {
 
 	public override void OnEventEnter ()
 	{
+		timeLeft = 0;
 		// The shake starts on enter; update decides whether the chain waits for it.
 		CameraShake.Shake (shakeCurve);
 	}

@@ -151,15 +151,15 @@ public class StoryEventManager : SerialisationBehaviour
     //end the current event and increment current event to next event in list, or finish if nothing left
     public void EndCurrentEvent(StoryEvent storyEvent)
     {
-        // Calls from a non-current event are ignored unless the current event is the last one,
-        // which then marks the chain ended.
+        // Calls from a non-current event are ignored; the last event's own call marks the chain
+        // ended.
         if (currentEvent == storyEvent && (currentIndex + 1) <= (events.Count - 1))
         {
             currentIndex++;
             EnterNextEvent();
         }
         
-        else if (currentIndex + 1 > events.Count - 1)
+        else if (currentEvent == storyEvent && currentIndex + 1 > events.Count - 1)
         {
             reachedEnd = true;
         }

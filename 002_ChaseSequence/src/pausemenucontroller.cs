@@ -202,6 +202,7 @@ public class PauseMenuController : MonoBehaviour
     {
         pauseWidget.SetActive(false);
         loadMenuPanelInstance.SetActive (true);
+        currentPanelOpened = loadMenuPanelInstance;
     }
 
     /// <summary>

@@ -6,10 +6,7 @@ namespace UnityEngine {
 		public float length { get { return m_Length; } set { m_Length = value; } }
 	}
 
-	public class RuntimeAnimatorController : Object {
-		[SerializeField] AnimationClip[] m_Clips = new AnimationClip[0];
-		public AnimationClip[] animationClips { get { return m_Clips; } set { m_Clips = value; } }
-	}
+	public class RuntimeAnimatorController : Object { }
 
 	public struct AnimatorStateInfo {
 		internal string name;

@@ -4,28 +4,25 @@ using System;
 
 namespace UnityEngine {
 	public class AudioClip : Object {
-		[SerializeField] int m_Samples, m_Channels = 1, m_Frequency = 44100;
-		public int samples { get { return m_Samples; } }
-		public int channels { get { return m_Channels; } }
+		[SerializeField] int m_Samples, m_Frequency = 44100;
 		public int frequency { get { return m_Frequency; } }
 		public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-			return new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
+			return new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
 		}
 	}
 
 	public class AudioSource : Behaviour {
 		[SerializeField] AudioClip m_Clip;
 		[SerializeField] float m_Volume = 1, m_Pitch = 1, m_Spread;
-		[SerializeField] bool m_Loop, m_Mute;
-		[NonSerialized] bool playing, paused;
+		[SerializeField] bool m_Loop;
+		[NonSerialized] bool playing;
 		[NonSerialized] float offset, startedAt;
 
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public float spread { get { return m_Spread; } set { m_Spread = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 		public AudioClip clip {
 			get { return m_Clip; }
 			set { if (playing && value != m_Clip) Stop(); m_Clip = value; }
@@ -53,21 +50,16 @@ namespace UnityEngine {
 			set { offset = value; startedAt = now; }
 		}
 
-		// From the start, from where Pause left it, or from a time set while stopped.
+		// From the start, or from a time set while stopped.
 		public void Play() {
 			Settle();
 			if (m_Clip == null) return;
 			if (playing) offset = 0;
-			playing = true; paused = false; startedAt = now;
-		}
-		public void Pause() {
-			Settle();
-			if (!playing) return;
-			Rebase(); playing = false; paused = true;
+			playing = true; startedAt = now;
 		}
 		public void Stop() {
-			if (playing || paused) offset = 0;
-			playing = false; paused = false;
+			if (playing) offset = 0;
+			playing = false;
 		}
 	}
 }

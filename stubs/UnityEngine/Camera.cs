@@ -1,32 +1,22 @@
 // Stand-in for the engine's Camera (UnityEngine), written for this project's scripts.
-// The view looks along +z from the camera's position (rotation is not modelled); orthographic unless set otherwise.
-using System;
-
+// The view looks along +z from the camera's position (rotation is not modelled), always orthographic.
 namespace UnityEngine {
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour {
 		[SerializeField] bool m_Orthographic = true;
 		[SerializeField] float m_OrthographicSize = 5;
-		[SerializeField] float m_FieldOfView = 60;
-		[SerializeField] float m_NearClipPlane = 0.3f;
-		[SerializeField] float m_FarClipPlane = 1000;
 		[SerializeField] Rect m_Rect = new Rect(0, 0, 1, 1);
 		[SerializeField] float m_Aspect;
 		[SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 		[SerializeField] float m_Depth;
-		[SerializeField] int m_CullingMask = -1;
 		[SerializeField] Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0);
 
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public float depth { get { return m_Depth; } set { m_Depth = value; } }
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 
 		// The normalised rect, clipped to the screen, in pixels.
@@ -36,13 +26,10 @@ namespace UnityEngine {
 				return Rect.MinMaxRect(x0 * Screen.width, y0 * Screen.height, x1 * Screen.width, y1 * Screen.height);
 			}
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect {
 			get { if (m_Aspect > 0) return m_Aspect; Rect r = pixelRect; return r.height > 0 ? r.width / r.height : 1; }
 			set { m_Aspect = value; }
 		}
-		public void ResetAspect() { m_Aspect = 0; }
 
 		// The enabled camera tagged MainCamera on an active object (the first made).
 		public static Camera main {
@@ -53,18 +40,14 @@ namespace UnityEngine {
 			}
 		}
 
-		float HalfHeight(float distance) {
-			return m_Orthographic ? m_OrthographicSize : distance * (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad / 2);
-		}
-
 		public Vector3 WorldToViewportPoint(Vector3 p) {
 			Vector3 c = transform.position;
-			float d = p.z - c.z, h = HalfHeight(d);
+			float d = p.z - c.z, h = m_OrthographicSize;
 			return new Vector3((p.x - c.x) / (2 * h * aspect) + 0.5f, (p.y - c.y) / (2 * h) + 0.5f, d);
 		}
 		public Vector3 ViewportToWorldPoint(Vector3 v) {
 			Vector3 c = transform.position;
-			float h = HalfHeight(v.z);
+			float h = m_OrthographicSize;
 			return new Vector3(c.x + (v.x - 0.5f) * 2 * h * aspect, c.y + (v.y - 0.5f) * 2 * h, c.z + v.z);
 		}
 		public Vector3 ViewportToScreenPoint(Vector3 v) {
@@ -80,9 +63,7 @@ namespace UnityEngine {
 
 		// Orthographic: from the screen point on the camera's plane, straight along +z.
 		public Ray ScreenPointToRay(Vector3 s) {
-			if (m_Orthographic) return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), Vector3.forward);
-			Vector3 c = transform.position;
-			return new Ray(c, ScreenToWorldPoint(new Vector3(s.x, s.y, 1)) - c);
+			return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), Vector3.forward);
 		}
 	}
 }

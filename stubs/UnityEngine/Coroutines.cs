@@ -12,8 +12,6 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction {
 		internal static readonly List<Coroutine> running = new List<Coroutine>();
 		internal MonoBehaviour owner;
@@ -62,11 +60,11 @@ namespace UnityEngine {
 			}
 		}
 
-		// One coroutine pass (endOfFrame: the pass for WaitForEndOfFrame).
-		internal static void RunAll(bool endOfFrame) {
+		// One coroutine pass.
+		internal static void RunAll() {
 			foreach (var c in running.ToArray()) {
-				if (c.done || c.waitFor is Coroutine || (c.waitFor is WaitForEndOfFrame) != endOfFrame) continue;
-				if (!endOfFrame && Time.frameCount <= c.yieldFrame) continue;
+				if (c.done || c.waitFor is Coroutine) continue;
+				if (Time.frameCount <= c.yieldFrame) continue;
 				if (c.waitFor is WaitForSeconds && Time.time < c.resumeAt) continue;
 				if (c.waitFor is WWW && !((WWW)c.waitFor).isDone) continue;
 				c.Advance();

@@ -27,9 +27,6 @@ namespace UnityEngine {
 			float s = (v1 - v0) / (t1 - t0);
 			return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
 		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) {
-			return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-		}
 
 		// Hermite between keys by their tangents (zero tangents ease, slope tangents are linear); clamped outside.
 		public float Evaluate(float t) {

@@ -19,7 +19,6 @@ namespace UnityEngine {
 
 		public static readonly List<string> openedUrls = new List<string>();   // Application.OpenURL
 		public static readonly List<string> screenshots = new List<string>();   // Application.CaptureScreenshot paths
-		public static Texture2D cursorTexture { get { return Cursor.texture; } }   // Cursor.SetCursor's texture
 		public static readonly List<string> errors = new List<string>();   // Debug.LogError/LogException messages since Reset
 		public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
 
@@ -86,10 +85,9 @@ namespace UnityEngine {
 				else called = true;
 				if (!called) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.methodName + " couldn't be called.");
 			}
-			Coroutine.RunAll(false);
+			Coroutine.RunAll();
 			foreach (var b in list) if (b.isOn && b.started && !b.destroyed) Messages.Call(b, "LateUpdate", null, false);
 			foreach (var b in list) if (b.isOn && !b.destroyed) Messages.Call(b, "OnGUI", null, false);
-			Coroutine.RunAll(true);
 			EndOfFrame();
 		}
 
@@ -135,7 +133,6 @@ namespace UnityEngine {
 		}
 
 		public static void Quit() { foreach (var b in SceneBehaviours()) Messages.Call(b, "OnApplicationQuit", null, false); }
-		public static void Pause(bool paused) { foreach (var b in SceneBehaviours()) Messages.Call(b, "OnApplicationPause", paused, true); }
 
 		// ---- engine internals used by the other stand-in types ----
 

@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public int layer { get; set; }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		internal bool inScene { get { return !destroyed && !tr.root.gameObject.isAsset; } }
 		public bool CompareTag(string tag) { return this.tag == tag; }
 
@@ -79,8 +78,6 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options, 0); }
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Messages.Send(this, methodName, value, options, 1); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options, 1); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Messages.Send(this, methodName, value, options, 2); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options, 2); }
 
 		public static GameObject Find(string name) {
 			string path = name.TrimStart('/');
@@ -94,8 +91,6 @@ namespace UnityEngine {
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { foreach (var go in EngineHost.SceneObjects(false)) if (go.tag == tag) return go; return null; }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { var l = new List<GameObject>(); foreach (var go in EngineHost.SceneObjects(false)) if (go.tag == tag) l.Add(go); return l.ToArray(); }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }

@@ -51,8 +51,6 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random rng = new System.Random();
-		static int m_Seed;
-		public static int seed { get { return m_Seed; } set { m_Seed = value; rng = new System.Random(value); } }
 		// Upper bound excluded (returns min when max <= min).
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		// Both bounds included.

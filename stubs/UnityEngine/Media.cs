@@ -42,12 +42,9 @@ namespace UnityEngine {
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] Material m_Material;
 		[SerializeField] string m_SortingLayerName = "Default";
-		[SerializeField] int m_SortingOrder;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 		public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 	}
 
 	public class SpriteRenderer : Renderer {
@@ -77,7 +74,6 @@ namespace UnityEngine {
 
 	public class MeshFilter : Component {
 		[SerializeField] Mesh m_Mesh;
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
 	}
 

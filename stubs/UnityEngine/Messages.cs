@@ -58,7 +58,7 @@ namespace UnityEngine {
 			return null;
 		}
 
-		// mode 0: the object, 1: the object and its parents, 2: the object and its children.
+		// mode 0: the object, 1: the object and its parents.
 		internal static void Send(GameObject go, string name, object value, SendMessageOptions options, int mode) {
 			bool any = false;
 			Deliver(go, name, value, mode, ref any);
@@ -74,7 +74,6 @@ namespace UnityEngine {
 				any |= called;
 			}
 			if (mode == 1 && go.transform.parent != null) Deliver(go.transform.parent.gameObject, name, value, mode, ref any);
-			if (mode == 2) foreach (Transform child in go.transform) Deliver(child.gameObject, name, value, mode, ref any);
 		}
 	}
 }

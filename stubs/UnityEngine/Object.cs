@@ -14,7 +14,6 @@ namespace UnityEngine {
 			set { var c = this as Component; if (c != null && c.go != null) c.go.objName = value; else objName = value; }
 		}
 
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return other == null ? this == null : other is Object o && this == o; }
 		public override int GetHashCode() { return id; }
@@ -28,7 +27,6 @@ namespace UnityEngine {
 			if (obj != null) EngineHost.pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { EngineHost.DestroyNow(obj); }
-		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
 
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -53,6 +51,4 @@ namespace UnityEngine {
 		public static Object FindObjectOfType(Type type) { var all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 }

@@ -57,7 +57,6 @@ namespace UnityEngine {
 				return b;
 			}
 		}
-		public bool OverlapPoint(Vector2 p) { return Contains(p); }
 
 		internal Vector2 World(Vector2 local) {
 			Vector3 s = transform.lossyScale;
@@ -126,10 +125,6 @@ namespace UnityEngine {
 
 	public class PolygonCollider2D : Collider2D {
 		[SerializeField] Vector2[][] m_Paths = { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-		public int pathCount {
-			get { return m_Paths.Length; }
-			set { Vector2[][] p = new Vector2[value][]; for (int i = 0; i < value; i++) p[i] = i < m_Paths.Length ? m_Paths[i] : new Vector2[0]; m_Paths = p; }
-		}
 		public Vector2[] points { get { return GetPath(0); } set { SetPath(0, value); } }
 		public Vector2[] GetPath(int index) { return (Vector2[])m_Paths[index].Clone(); }
 		public void SetPath(int index, Vector2[] points) {
@@ -157,16 +152,12 @@ namespace UnityEngine {
 	}
 
 	public class Rigidbody2D : Component {
-		[NonSerialized] bool sleeping;
-		public void Sleep() { sleeping = true; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
+		public void Sleep() { }
 	}
 
 	public class Collision2D {
 		internal Collision2D(Collider2D other) { collider = other; }
 		public Collider2D collider { get; private set; }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 	}
@@ -190,7 +181,6 @@ namespace UnityEngine {
 	public static class Physics {
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		internal static bool InMask(Component c, int mask) { return (mask & (1 << c.gameObject.layer)) != 0; }
 
@@ -218,7 +208,6 @@ namespace UnityEngine {
 	public static class Physics2D {
 		public const int IgnoreRaycastLayer = Physics.IgnoreRaycastLayer;
 		public const int DefaultRaycastLayers = Physics.DefaultRaycastLayers;
-		public const int AllLayers = ~0;
 
 		static IEnumerable<Collider2D> Live(int mask) {
 			foreach (Collider2D c in (Collider2D[])Object.FindObjectsOfType(typeof(Collider2D)))
