@@ -21,7 +21,7 @@ public class CharacterTests {
 		return go;
 	}
 
-	static Character Person(string name, Vector2 at, GraphProvider floor, bool visible) {
+	static Character Person(string name, Vector2 at, GraphProvider floor) {
 		GameObject go = Go(name, at);
 		GameObject sprite = Go("WalkSprite", at, go.transform);
 		sprite.AddComponent<SpriteRenderer>();
@@ -30,7 +30,6 @@ public class CharacterTests {
 		foot.layer = 9;
 		foot.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
 		Character character = go.AddComponent<Character>();
-		character.visible = visible;
 		go.AddComponent<CharacterStateMachine>();
 		go.AddComponent<CharacterHeading>();
 		go.AddComponent<CharacterMover>().navGraph = floor;
@@ -39,7 +38,7 @@ public class CharacterTests {
 		return character;
 	}
 
-	// Cameras, managers, a tappable wall behind an L-shaped floor, Bertram (shown), Gavin (hidden) and a walk-to interaction.
+	// Cameras, managers, a tappable wall behind an L-shaped floor, and Bertram.
 	static void Room(Action extra = null) {
 		EngineHost.BuildScene(() => {
 			Camera camera = Go("Main Camera", new Vector3(6, 5, -10), null, "MainCamera").AddComponent<Camera>();
@@ -63,8 +62,7 @@ public class CharacterTests {
 			highlights.walkHighlightPrefab = prefab.AddComponent<TouchPromptCircle>();
 			highlights.standardHighlightCategoryName = "Standard";
 			highlights.highlightCategories.Add(new HighlightManager.HighlightCategory { interactionTypeName = "Standard", highlightPrefab = highlights.walkHighlightPrefab });
-			highlights.walkAnimation = highlights.clickAnimation = highlights.hideAllAnimation = new HighlightManager.HighlightAnimation { scaleCurve = Fade(1, 1), alphaCurve = Fade(1, 0) };
-			highlights.showAllAnimation = new HighlightManager.HighlightAnimation { scaleCurve = Fade(1, 1), alphaCurve = Fade(0, 1) };
+			highlights.walkAnimation = highlights.clickAnimation = new HighlightManager.HighlightAnimation { scaleCurve = Fade(1, 1), alphaCurve = Fade(1, 0) };
 			GameObject bar = Go("Inventory");
 			InventoryGUI gui = bar.AddComponent<InventoryGUI>();
 			gui.anchor = bar.AddComponent<UIAnchor>();
@@ -78,11 +76,7 @@ public class CharacterTests {
 			floor.layer = 8;
 			floor.AddComponent<PolygonCollider2D>().points = floorL;
 			GraphProvider graph = floor.AddComponent<PolygonGraphContainer>();
-			Person("Bertram", new Vector2(8, 1), graph, true);
-			Person("Gavin", new Vector2(2, 2), graph, false);
-			GameObject door = Go("Door", new Vector3(11, 8, -1));
-			door.AddComponent<BoxCollider2D>();
-			door.AddComponent<WalkToPointInteraction>().pointToWalkToOffset = new Vector2(-1, -6);
+			Person("Bertram", new Vector2(8, 1), graph);
 			if (extra != null) extra();
 		});
 		EngineHost.Step();

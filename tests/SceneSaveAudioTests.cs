@@ -23,7 +23,7 @@ public class SceneSaveAudioTests : IDisposable {
 		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 	}
 
-	static readonly AudioClip[] tracks = { Clip("calm", 30), Clip("tense", 30) };
+	static readonly AudioClip[] tracks = { Clip("calm", 30) };
 
 	static Character MakeCharacter(string room, string name, Vector2 at) {
 		GameObject go = new GameObject(name);
