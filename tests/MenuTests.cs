@@ -287,6 +287,10 @@ public class MenuTests {
 		Assert.True(subtitle.enabled);
 		settings.WebsiteButtonPressed();
 		Assert.Contains(website, EngineHost.openedUrls);
+		EngineHost.RegisterLevel("Game", () => { GameLevel(); Label("", null, "Dialogue"); Go("Dialogue").AddComponent<DialogueManager>(); });
+		Application.LoadLevel("Game");   // into a room: its line shows without opening the settings
+		EngineHost.Run(0.1f);
+		Assert.True(GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>().enabled);
 
 		EngineHost.Reset();   // a restart
 		MusicPlayer.musicEnabled = true;

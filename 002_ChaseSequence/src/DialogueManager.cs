@@ -44,6 +44,7 @@ public class DialogueManager : MonoBehaviour {
 		localise = GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILocalize>();
 		
 		IsRunningDialouge = false;
+		SubtitlesEnabled = PlayerPrefs.GetInt(SettingsMenuController.subtitlesEnabledKey, 0) == 1;
 	}
 
 	private void Update() {
