@@ -253,7 +253,7 @@ public class CharacterTests {
 		Assert.Equal(new Vector3(1.5f, 1.5f, 0.75f), vignette.localScale);
 		Assert.Equal(0f, pivot.localScale.x);
 		bar.SetProgress(0.25f);
-		Assert.Equal(new Vector3(1, 1, 1), pivot.localScale);
+		Assert.Equal(new Vector3(0.0625f, 1, 1), pivot.localScale);
 		EngineHost.SetScreenSize(1920, 1080);
 		EngineHost.Run(0.5f);
 		Assert.Equal(new Vector3(2, 2, 1), vignette.localScale);

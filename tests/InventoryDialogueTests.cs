@@ -292,16 +292,21 @@ public class InventoryDialogueTests {
 		Slot("Key").gameObject.SendMessage("OnClick");
 		Assert.True(InventoryManager.instance.IsItemSelected("Key"));
 		Assert.Same(db.items[0].sprite, cursor.itemCursor.sprite2D);
+		int done = 0;
+		door.onDoneEvent += () => done++;
 		EngineHost.Tap(Screen(door.transform.position));
-		Assert.True(door.hasActivated);
-		Assert.False(Owns("Key"));
+		Assert.Equal(0, done);
 		Assert.Null(InventoryManager.instance.selectedItem);
 		Assert.True(cursor.standardCursor.enabled && !cursor.itemCursor.enabled);
-		Assert.Null(Slot("Key"));
 
 		EngineHost.Run(1.1f);
+		Assert.Equal(1, done);
+		Assert.True(door.hasActivated);
+		Assert.False(Owns("Key"));
+		Assert.Null(Slot("Key"));
 		InventoryManager.instance.SelectItem("Rope");
 		EngineHost.Tap(Screen(chest.transform.position));
+		EngineHost.Run(1.1f);
 		Assert.True(chest.hasActivated);
 		Assert.True(Owns("Rope"));
 	}

@@ -20,6 +20,9 @@ public class AudioPlayer : MonoBehaviour {
     private void Awake()
     {
 		source = audio;
+		// The authored volume and pitch; Update scales the source's own values every frame.
+		unmodifiedVolume = source.volume;
+		unmodifiedPitch = source.pitch;
     }
 
 	void Update(){
@@ -38,8 +41,6 @@ public class AudioPlayer : MonoBehaviour {
 		// Cancels a pending timed release from an earlier play, so the player is not returned
 		// mid-clip.
 		StopAllCoroutines();
-		unmodifiedVolume = source.volume;
-		unmodifiedPitch = source.pitch;
 		source.Play();
 		StartCoroutine(_WaitThenRelease(source.clip.length / source.pitch));
 	}

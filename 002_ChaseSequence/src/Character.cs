@@ -26,10 +26,10 @@ public class Character : SerialisationBehaviour {
 
 	/// <summary>
 	/// Only the first token saves the position and moves away; later tokens just count, so nested
-	/// hides restore once.
+	/// hides restore once. A character already hidden by SetActive is not moved again.
 	/// </summary>
 	public TokenCounter.Token AddHideToken() {
-		if(hideCounter.Empty) {
+		if(hideCounter.Empty && visible) {
 			lastActivePosition = transform.position;
 			transform.position = transform.position + disabledPosition;
 		}
@@ -39,14 +39,14 @@ public class Character : SerialisationBehaviour {
 	public void RemoveHideToken(TokenCounter.Token token) {
 		hideCounter.RemoveToken(token);
 		
-		if(hideCounter.Empty) {
+		if(hideCounter.Empty && visible) {
 			transform.position = lastActivePosition;
 		}
 	}
 	
 	/// <summary>
 	/// Separate from hide tokens; the position saved here is the same lastActivePosition that
-	/// tokens use.
+	/// tokens use, and while a token hides the character the position is left to the tokens.
 	/// </summary>
 	public void SetActive(bool state) {
 
@@ -54,10 +54,10 @@ public class Character : SerialisationBehaviour {
 			return;
 		}
 
-		if (state) {
+		if (state && hideCounter.Empty) {
 			transform.position = lastActivePosition;
 		}
-		else {
+		else if (!state && hideCounter.Empty) {
 			lastActivePosition = transform.position;
 			transform.position = transform.position + disabledPosition;
 		}

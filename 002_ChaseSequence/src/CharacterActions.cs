@@ -192,8 +192,9 @@ public class WalkToPointCharacterAction : CharacterAction {
 	public override bool Interuptable { get { return interruptable; } }
 	
 	public override void Execute() {
-		// A hidden character never finishes this action because OnDone is not called.
+		// A hidden character does not walk; the action finishes at once.
 		if (!character.visible) {
+			OnDone();
 			return;
 		}
 		

@@ -245,6 +245,7 @@ public class CharacterManager : SerialisationBehaviour {
 			
 			GUILayout.EndVertical();
 			GUILayout.EndScrollView();
+			GUILayout.EndHorizontal();
 		}
 	}
 	

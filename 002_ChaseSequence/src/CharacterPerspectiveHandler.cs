@@ -71,6 +71,7 @@ public class CharacterPerspectiveHandler : SerialisationBehaviour
 	{
 		currentScale = SerialisationUtility.DeserialiseFloat(tokens[0]);
 		verticalSpeedModifier = SerialisationUtility.DeserialiseFloat(tokens[1]);
+		SetScale(currentScale);
 	}
 	
 	public override string GetSerialisedString ()

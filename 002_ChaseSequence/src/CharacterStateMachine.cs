@@ -21,7 +21,7 @@ public class CharacterStateMachine : MonoBehaviour {
 		
 		actionRunning = true;
 		currentAction = action;
-		currentAction.onDoneEvent += OnActionDone;
+		currentAction.onDoneEvent += () => { if (currentAction == action) OnActionDone(); };
 		currentAction.Execute();
 		
 		return true;
@@ -50,8 +50,8 @@ public class CharacterStateMachine : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Actions are not unsubscribed here, so a later OnDone from an interrupted action still clears
-	/// whatever action is current.
+	/// Only the current action's OnDone gets here; a later one from an interrupted action is
+	/// ignored.
 	/// </summary>
 	void OnActionDone ()
 	{

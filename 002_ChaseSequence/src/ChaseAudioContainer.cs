@@ -58,12 +58,10 @@ public class ChaseAudioContainer : MonoBehaviour
 			return;	
 		}
 		
-		category.isPlaying = true;
-		
 		AudioPlayer audioPlayer;
-		// Without a free pooled player nothing plays, and isPlaying stays true so the category
-		// stays muted.
+		// Without a free pooled player nothing plays, and the category stays free.
 		if (AudioPool.GetAudioPlayer(out audioPlayer, "Default")) {
+			category.isPlaying = true;
 			AudioClip clip = GetSequentialClip (categoryName);
 			
 			// Random volume from minVolume to maxVolume so repeated hits sound less alike.

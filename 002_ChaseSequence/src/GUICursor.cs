@@ -23,7 +23,6 @@ public class GUICursor : MonoBehaviour {
 	// Use this for initialization
 	private void Start () {
 		Screen.showCursor = false;
-		ToggleCursor();
 		uiCamera = GameObject.FindGameObjectWithTag("UICamera").camera;
 		itemCursorPointer.enabled = false;
 		itemCursor.enabled = false;
@@ -36,6 +35,7 @@ public class GUICursor : MonoBehaviour {
 		itemOffsetX = itemOfset.x;
 		itemOffsetY = itemOfset.y;
 		standardCursor.enabled = false;
+		ToggleCursor();
 		InventoryManager.instance.OnItemSelected += OnItemSelected;
 		InventoryManager.instance.OnItemDeselected += OnItemDeselected;
 	}
@@ -65,7 +65,7 @@ public class GUICursor : MonoBehaviour {
 		
 			// Moves the scaled sprite by half the size change so it stays centred where the
 			// full-size sprite was.
-			Vector3 offset = new Vector3(itemOffsetX + 0.5f * (width - itemCursor.width), -itemOffsetY - 0.5f * (height - itemCursor.height), 0);
+			Vector3 offset = new Vector3(itemOffsetX + 0.5f * (width - itemCursor.width), itemOffsetY - 0.5f * (height - itemCursor.height), 0);
 			itemCursor.transform.localPosition = offset;
 			itemCursor.SetDirty();
 		} else {

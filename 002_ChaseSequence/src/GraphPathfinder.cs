@@ -60,7 +60,7 @@ public class GraphPathfinder
 			}
 			
 			// If open empties without reaching the end, prev is null along the way and the walk
-			// back below fails.
+			// back below gives an empty path.
 			if (v == endNode) {
 				break;
 			}
@@ -100,6 +100,9 @@ public class GraphPathfinder
 		while (n != startNode) {
 			points.Add(n.position);
 			n = prev[n];
+			if (n == null) {
+				return new List<Vector2>();
+			}
 		}
 		points.Add(n.position);
 		

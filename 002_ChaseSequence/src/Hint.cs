@@ -43,7 +43,10 @@ public class Hint : SerialisationBehaviour
 		GameObject root = GameObject.FindGameObjectWithTag("UIRoot");
 		guiHeight = root.GetComponent<UIRoot>().manualHeight;
 		
-		// The touch prefab is always used; hintPrefabMouse plays no part here.
+		// The touch prefab is always used; hintPrefabMouse plays no part here. The widget of an
+		// earlier activation is replaced.
+		if(widget != null)
+			Destroy(widget.gameObject);
 		GameObject w = NGUITools.AddChild(root, hintPrefabTouch.gameObject);
 
         widget = w.GetComponent<UIWidget>();

@@ -26,6 +26,7 @@ public class InspectInteraction : Interaction
     void OnPopupEnded()
     {
         triggered = false;
+        inspectPopup.OnInspectEnded -= OnPopupEnded;
         // Completion is deferred to the popup callback, so hasActivated stays false until the
         // popup ends.
         base.DoInteraction();

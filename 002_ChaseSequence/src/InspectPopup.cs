@@ -156,8 +156,8 @@ public class InspectPopup : SerialisationBehaviour
         {
             SendMessage("OnInspectChangeSlide", SendMessageOptions.DontRequireReceiver);
         }
-        // Subtitled slides play two dialogues in sequence, and the index advances only in
-        // AfterFirstDialogue; in English only the main dialogue plays.
+        // Subtitled slides play two dialogues in sequence, AfterFirstDialogue playing the second;
+        // in English only the main dialogue plays. The index advances as each slide is shown.
         if (objects[shownObjectIndex].useSubtitles && Localization.instance.currentLanguage != "English")
         {
             subtitlesCharacter = CharacterManager.instance.GetCharacter(subtitclesCharacterName);
@@ -169,6 +169,7 @@ public class InspectPopup : SerialisationBehaviour
             { 
                 DialogueManager.instance.ShowDialogue(objects[shownObjectIndex].dialogue, character, AfterFirstDialogue);
             }
+            shownObjectIndex++;
         }
         else
         {
@@ -178,15 +179,14 @@ public class InspectPopup : SerialisationBehaviour
 	}
     private void AfterFirstDialogue()
     {
-        if(!objects[shownObjectIndex].showSubtitlesFirst)
+        if(!objects[shownObjectIndex - 1].showSubtitlesFirst)
         {
-            DialogueManager.instance.ShowDialogue(objects[shownObjectIndex].subtitles, subtitlesCharacter, null);
+            DialogueManager.instance.ShowDialogue(objects[shownObjectIndex - 1].subtitles, subtitlesCharacter, null);
         }
         else
         {
-            DialogueManager.instance.ShowDialogue(objects[shownObjectIndex].dialogue, character, null);
+            DialogueManager.instance.ShowDialogue(objects[shownObjectIndex - 1].dialogue, character, null);
         }
-        shownObjectIndex++;
     }
 
 	protected override void DeserialiseTokens (string[] tokens)

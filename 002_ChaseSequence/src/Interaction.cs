@@ -129,10 +129,11 @@ public abstract class Interaction : SerialisationBehaviour
         // Every condition must pass; the first failure stops the tap with the item still selected.
         foreach (InteractionCondition condition in conditions)
         {
-            deselectItem = false;
-
             if (!condition.OnCheckInteraction())
+            {
+                deselectItem = false;
                 return;
+            }
         }       
 
         

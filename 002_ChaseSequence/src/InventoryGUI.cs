@@ -353,6 +353,11 @@ public class InventoryGUI : SerialisationBehaviour {
 	void OnDestroy () {
 		InventoryManager.instance.OnItemAdded -= OnItemAdded;
 		InventoryManager.instance.OnItemRemoved -= OnItemRemoved;
+		InventoryManager.instance.OnWrongItemCombineComplete -= OnWrongCombineEnded;
+		DialogueManager.instance.onRunDialogueStarted -= OnRunDialogueStarted;
+		DialogueManager.instance.onRunDialogueEnded -= OnRunDialogueEnded;
+		ConversationTimelineManager.instance.onRunConversationStarted -= OnRunConversationStarted;
+		ConversationTimelineManager.instance.onRunConversationEnded -= OnRunConversationEnded;
 	}
 
 	/// <summary>
@@ -369,11 +374,10 @@ public class InventoryGUI : SerialisationBehaviour {
 	}
 
 	/// <summary>
-	/// Blocked only when the bar is both not visible and holding hide tokens. Either condition
-	/// alone still lets it open.
+	/// Blocked, as in DetermineVisibility, when the bar is not visible or holds hide tokens.
 	/// </summary>
 	public void OpenInventory() {
-		if (!visible && !hideTokenCounter.Empty) {
+		if (!visible || !hideTokenCounter.Empty) {
 			return;
 		}
 		if (onInventoryOpen != null) {

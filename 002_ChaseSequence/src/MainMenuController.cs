@@ -51,7 +51,7 @@ public class MainMenuController : MonoBehaviour
 		UIPanel newPanel = panel.GetComponent<UIPanel>();
 
 		float cameraStartValue = 0;
-		float cameraEndValue = panelFadeCurve.lastTime();
+		float cameraEndValue = cameraMoveCurve.lastTime();
 		// Going back to the main menu runs the camera tween in reverse.
 		if (panel == mainMenuPanel) {
 			cameraStartValue = cameraEndValue;

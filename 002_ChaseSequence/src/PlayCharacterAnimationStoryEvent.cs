@@ -69,13 +69,16 @@ public class PlayCharacterAnimationStoryEvent : StoryEvent {
     }
 
     /// <summary>
-    /// Writes "playing%time", e.g. "true%1.25"; the live playback time is read on every save.
+    /// Writes "playing%time", e.g. "true%1.25"; the live playback time is read on a save made
+    /// while the clip plays.
     /// </summary>
     public override string GetSerialisedString() {
         string data = SerialisationUtility.Serialise(playing);
         data += '%';
 
-        startTime = spriteAnimator.PlaybackTime;
+        if (playing) {
+            startTime = spriteAnimator.PlaybackTime;
+        }
         data += SerialisationUtility.Serialise (startTime);
 
         return data;

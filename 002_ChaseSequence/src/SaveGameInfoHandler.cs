@@ -110,6 +110,9 @@ public class SaveGameInfoHandler : MonoBehaviour
         SaveGameInfo info = saveGameInfos[index];
         info = new SaveGameInfo(info.name, -1f, startSceneName, DateTime.Now);
         PlayerPrefs.SetString(info.name, string.Empty);
+        if (currentLoadedGame == saveGameInfos[index]) {
+            currentLoadedGame = info;
+        }
         saveGameInfos[index] = info;
     }
 
@@ -121,6 +124,9 @@ public class SaveGameInfoHandler : MonoBehaviour
         int index = saveGameInfos.FindIndex((SaveGameInfo s) => {
             return s.name == name;
         } );
+        if (currentLoadedGame != null && currentLoadedGame.name == name) {
+            currentLoadedGame = info;
+        }
         saveGameInfos[index] = info;
     }
 

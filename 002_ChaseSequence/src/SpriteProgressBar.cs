@@ -7,7 +7,7 @@ public class SpriteProgressBar : MonoBehaviour
 
 	private void Start()
 	{
-		startScale = transform.localScale;
+		startScale = barPivot.localScale;
 		SetProgress(0f);
 	}
 

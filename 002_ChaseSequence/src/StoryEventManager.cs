@@ -90,6 +90,7 @@ public class StoryEventManager : SerialisationBehaviour
     public void Rewind(RewindStoryChainStoryEvent rewindEvent)
     {
         currentIndex = 0;
+        reachedEnd = false;
         foreach (StoryEvent storyEvent in events)
         {
             storyEvent.OnRewind();

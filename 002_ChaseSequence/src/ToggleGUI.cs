@@ -8,6 +8,7 @@ public class ToggleGUI : MonoBehaviour
 {
 	public GameObject[] gameObjects;
 	private static bool dontShow = false;
+	private int lastTouchCount;
 
 	private void Start()
 	{
@@ -19,9 +20,10 @@ public class ToggleGUI : MonoBehaviour
 
 	private void Update()
 	{
-		// The toggle fires on every frame that four touches are held, so a long hold flips it
-		// repeatedly.
-		if (Input.GetKeyDown(KeyCode.H) || Input.touchCount == 4)
+		// The toggle fires on the frame the fourth touch comes, not on every frame it is held.
+		bool fourTouchesBegan = Input.touchCount == 4 && lastTouchCount != 4;
+		lastTouchCount = Input.touchCount;
+		if (Input.GetKeyDown(KeyCode.H) || fourTouchesBegan)
 		{
 			dontShow = !dontShow;
 			foreach(GameObject gameObject in gameObjects)

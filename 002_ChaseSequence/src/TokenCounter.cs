@@ -40,7 +40,7 @@ public class TokenCounter {
 
 		public bool Equals (Token token)
 		{
-			return guid.GetHashCode () == token.guid.GetHashCode ();
+			return guid == token.guid;
 		}
 	}
 }

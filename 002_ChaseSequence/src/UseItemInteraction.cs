@@ -51,7 +51,6 @@ public class UseItemInteraction : Interaction
     void RightItemUsed(InventoryItem item)
     {
         this.item = item;
-        InventoryManager.instance.ItemUsed(item);
         OnReachedinteraction();
     }
 
@@ -79,11 +78,10 @@ public class UseItemInteraction : Interaction
     void OnReachedinteraction()
     {        
         // The done handler is attached after RunAction, so it only fires if the action finishes
-        // later.
+        // later; the item is used and the interaction completes only then.
         SpeakCharacterAction action = new SpeakCharacterAction(character, correctItemDialogue);
         character.stateMachine.RunAction(action);
         action.onDoneEvent += OnSpeakDone;
-        base.DoInteraction();
     }
 
     void OnSpeakDone()

@@ -32,7 +32,7 @@ public class VignetteScaling : MonoBehaviour
 		float screenAspect = aspectWidth / aspectHeight;
 		float vignetteAspect = (float)Screen.width / (float)Screen.height;
 
-		if(Mathf.Approximately(screenAspect, vignetteAspect))
+		if(Mathf.Approximately(screenAspect, vignetteAspect) || vignetteAspect > screenAspect)
 		{
 			transform.localScale = startScale;
 			return;

@@ -68,11 +68,12 @@ public class DeadHeadInteraction : Interaction
         }
     }
     /// <summary>
-    /// Runs on every panel close, including ones not started by this interaction.
+    /// Runs on every panel close, including ones not started by this interaction, until the
+    /// interaction has completed.
     /// </summary>
     private void OnheadPanelClose()
     {
-        if (InventoryGUIDeadHeadPanel.instance.CorrectlyAssembled)
+        if (!hasActivated && InventoryGUIDeadHeadPanel.instance.CorrectlyAssembled)
         {
             InventoryGUI.instance.SetVisible(true);
             base.DoInteraction();

@@ -124,6 +124,8 @@ public class PauseMenuController : MonoBehaviour
             return;
 
 		opened = false;
+		currentPanelOpened.SetActive(false);
+		cameraTransform.localPosition = new Vector3(0, cameraMoveCurve.Evaluate(0), 0);
 		pauseWidget.SetActive(false);
 		pauseButton.SetActive(true);
         cityScapeInstance.SetActive(false);
@@ -159,9 +161,8 @@ public class PauseMenuController : MonoBehaviour
         UIPanel currentPanel = currentPanelOpened.GetComponent<UIPanel>();
         UIPanel newPanel = panel.GetComponent<UIPanel>();
         float cameraStartValue = 0;
-        // The camera tween's endpoints are taken from the fade curve's length while its duration
-        // comes from the move curve, so both curves must share a compatible time range.
-        float cameraEndValue = panelFadeCurve.lastTime();
+        // The camera tween samples the whole move curve over the move curve's length.
+        float cameraEndValue = cameraMoveCurve.lastTime();
         if (panel == pauseWidget)
         {
             cameraStartValue = cameraEndValue;

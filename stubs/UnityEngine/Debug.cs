@@ -31,6 +31,7 @@ namespace UnityEngine {
 		}
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
