@@ -121,6 +121,12 @@ public class CharacterTests {
 		Tap(new Vector2(9, 8));
 		EngineHost.Run(4f);
 		AssertNear(new Vector2(9, 3.9f), bertram.transform.GetPosition2D());
+
+		// Nodes with no way between them give no path.
+		Assert.Empty(new GraphPathfinder(new List<Node> { new Node(Vector2.zero), new Node(Vector2.one) }).GetPath(Vector2.zero, Vector2.one));
+		// The teleport's done starts a walk that may not be interrupted; that walk stays current.
+		new SequentialCharacterAction(bertram, new List<CharacterAction> { new TeleportCharacterAction(bertram, new Vector2(1, 1)), new WalkToPointCharacterAction(bertram, new Vector2(2, 8), false) });
+		Assert.False(bertram.stateMachine.RunAction(new TeleportCharacterAction(bertram, Vector2.zero)));
 	}
 
 	[Fact]
@@ -169,9 +175,15 @@ public class CharacterTests {
 	}
 
 	[Fact]
-	public void HideTokenRemovedTwiceKeepsTheOtherHoldersToken() {
-		Room();
+	public void HideTokensAndSetActiveKeepTheirPlaceAndASavedScaleComesBack() {
+		PlayerPrefs.SetString("saveGameDefault", "Scale|0.5#1");
+		Room(() => GameObject.Find("Bertram").GetComponent<CharacterPerspectiveHandler>().serialisationGuid = "Scale");
 		Character bertram = Get("Bertram");
+		Assert.Equal(0.5f, bertram.transform.localScale.x);
+		bertram.SetActive(false);
+		bertram.RemoveHideToken(bertram.AddHideToken());
+		bertram.SetActive(true);
+		Assert.Equal(new Vector3(8, 1, 1), bertram.transform.position);
 		TokenCounter.Token first = bertram.AddHideToken();
 		bertram.AddHideToken();
 		bertram.RemoveHideToken(first);

@@ -254,6 +254,14 @@ public class ChaseTests {
 		sounds.PlaySoundFromCategory("Hit", anchor);
 		Assert.Same(source, Assert.Single(playing()));   // the pooled player again
 		Assert.Same(clips[0], source.clip);
+		EngineHost.Run(0.6f);
+		List<AudioPlayer> held = new List<AudioPlayer>();
+		AudioPlayer p;
+		while (AudioPool.GetAudioPlayer(out p)) held.Add(p);
+		sounds.PlaySoundFromCategory("Hit", anchor);   // no free player: nothing plays, the category stays free
+		held[0].Release();
+		sounds.PlaySoundFromCategory("Hit", anchor);
+		Assert.Single(playing());
 		Assert.Empty(EngineHost.errors);
 	}
 }

@@ -259,6 +259,8 @@ public class InventoryDialogueTests {
 		bertram.RunDialogue(Lines("Wait"));
 		EngineHost.Step();
 		Assert.False(bar.Opened);
+		bar.OnButtonPressed();
+		Assert.False(bar.Opened);
 		EngineHost.Run(0.5f);
 		Assert.Equal(bar.hideOffset, bar.anchor.pixelOffset.x, 1);
 		EngineHost.Run(0.6f);
@@ -269,6 +271,13 @@ public class InventoryDialogueTests {
 		EngineHost.Run(0.5f);
 		Assert.True(bar.Opened);
 		Assert.Equal(0f, bar.anchor.pixelOffset.x, 1);
+
+		// A destroyed bar no longer hears the managers that live on.
+		UnityEngine.Object.Destroy(bar.gameObject);
+		EngineHost.Run(1f);
+		bertram.RunDialogue(Lines("Gone"));
+		EngineHost.Step();
+		Assert.True(bar.Opened);
 	}
 
 	// Selecting an item in the bar puts it on the cursor; the right item on a UseItemInteraction
@@ -280,7 +289,9 @@ public class InventoryDialogueTests {
 		Build(() => {
 			door = Interaction<UseItemInteraction>("Door", new Vector3(-2, 1, 0));
 			chest = Interaction<UseItemInteraction>("Chest", new Vector3(2, 1, 0));
+			cursor.itemCursor.transform.localPosition = new Vector3(0, 5, 0);
 		});
+		Assert.True(cursor.standardCursor.enabled);
 		door.correctItemKey = "Key";
 		chest.correctItemKey = "Rope";
 		door.correctItemDialogue = chest.correctItemDialogue = Lines("Opened");
@@ -292,6 +303,7 @@ public class InventoryDialogueTests {
 		Slot("Key").gameObject.SendMessage("OnClick");
 		Assert.True(InventoryManager.instance.IsItemSelected("Key"));
 		Assert.Same(db.items[0].sprite, cursor.itemCursor.sprite2D);
+		Assert.Equal(5f, cursor.itemCursor.transform.localPosition.y);
 		int done = 0;
 		door.onDoneEvent += () => done++;
 		EngineHost.Tap(Screen(door.transform.position));
@@ -409,10 +421,12 @@ public class InventoryDialogueTests {
 			Assert.False(panel.CanClaimMountPoint("Mount" + i));
 			EngineHost.Run(1.1f);
 		}
-		bool done = false;
-		headUse.onDoneEvent += () => done = true;
+		int done = 0;
+		headUse.onDoneEvent += () => done++;
 		panel.Close();
-		Assert.True(done && headUse.hasActivated);
+		panel.Open();
+		panel.Close();
+		Assert.True(done == 1 && headUse.hasActivated);
 	}
 
 	static bool Voiced(AudioClip clip) {

@@ -123,6 +123,7 @@ public class MenuTests {
 		Fresh();
 		MainMenuController menu = BuildMainMenu();
 		Transform camera = menu.cameraTransform;
+		menu.cameraMoveCurve = AnimationCurve.Linear(0, 0, 2, -400);   // longer than the fade
 
 		menu.OpenSettingsPanel();
 		EngineHost.Step();
@@ -238,6 +239,12 @@ public class MenuTests {
 		pause.Open();
 		pause.Close();
 		Assert.False(pause.deadHeadPanel.activeSelf);
+		pause.Open();
+		pause.SettingsButtonPressed();
+		EngineHost.Run(2.5f);
+		pause.Close();
+		Assert.False(settings.activeSelf);
+		Assert.Equal(0f, pause.cameraTransform.localPosition.y, 1);
 		Assert.Empty(EngineHost.errors);
 	}
 

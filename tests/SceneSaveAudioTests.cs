@@ -386,6 +386,10 @@ public class SceneSaveAudioTests : IDisposable {
 		Levels();
 		Load("MainMenu");
 		Assert.False(Panel.saveGameButtons[0].GetComponent<UIButton>().isEnabled);
+		ResetSaveGameMessage.CreateMessage();   // reset again while the slot is current: play goes on in it
+		Load("MainMenu");
+		LevelLoadManager.LoadLevel("RoomB", false);
+		Assert.Equal("RoomB", SaveGameInfoHandler.instance.saveGameInfos[0].lastLevel);
 	}
 
 	// OnClickGoToScene enters its scene through slot 0; a tinted sprite's colour is saved there and
@@ -465,6 +469,11 @@ public class SceneSaveAudioTests : IDisposable {
 		Assert.True(s.isPlaying);
 		EngineHost.Step();
 		Assert.Equal(0.5f, held[0].source.pitch);
+		NGUITools.soundVolume = 0.5f;
+		EngineHost.Step();
+		float volume = held[0].source.volume;
+		for (int i = 0; i < 2; i++) { held[0].Play(); EngineHost.Step(); }
+		Assert.Equal(volume, held[0].source.volume);   // a replay keeps its volume under the global one
 
 		foreach (AudioPlayer h in held) h.Release();
 		Character bertram = Get("Bertram");

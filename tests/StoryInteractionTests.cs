@@ -193,6 +193,9 @@ public class StoryInteractionTests : IDisposable {
 		Assert.True(story.finished);
 		Assert.True(TokenManager.instance.HasToken("done"));
 		Assert.False(InventoryManager.instance.IsItemOwnedByName("Key"));
+		story.Rewind(null);
+		Run(0.1f);
+		Assert.Equal(4, story.currentIndex);
 	}
 
 	[Fact]
@@ -242,6 +245,7 @@ public class StoryInteractionTests : IDisposable {
 				Ev<TeleportCharacterStoryEvent>(e => { e.characterName = "Gavin"; e.destination = new Vector2(5, -3); }),
 				Ev<ChangeHeadingStoryEvent>(e => { e.characterName = "Gavin"; e.heading = CharacterHeading.Heading.W; }),
 				Ev<SetCharacterStateStoryEvent>(e => { e.characterName = "Gavin"; e.visible = false; }),
+				Ev<WalkStoryEvent>(e => { e.characterName = "Gavin"; e.destination = Vector2.zero; }),
 				Ev<DelayStoryEvent>(e => e.duration = 1f),
 				Ev<SetInteractiveCharacterStoryEvent>(e => { e.character = gavin; e.moveCharacterToPoint = false; }),
 				Ev<SetNavGraphStoryEvent>(e => { e.characterName = "Gavin"; e.navGraph = otherFloor; }),
@@ -252,7 +256,7 @@ public class StoryInteractionTests : IDisposable {
 		Assert.Equal(0, story.currentIndex);
 		Run(1.5f);
 		AssertAt(new Vector2(2, -2), Get("Bertram"));
-		Assert.Equal(4, story.currentIndex);
+		Assert.Equal(5, story.currentIndex);
 		Assert.False(Get("Gavin").visible);
 		Run(1f);
 		Assert.True(story.finished);
@@ -339,6 +343,8 @@ public class StoryInteractionTests : IDisposable {
 				Ev<HasTokenConditionStoryEvent>(e => e.token = "leave"),
 				Ev<EnterSceneStoryEvent>(e => { e.sceneName = "Street"; e.hideIris = true; }));
 		});
+		GameObject.Find("BertramJump").GetComponent<SpriteAnimator>().Play("Jump", 0.3f, false, 0.3f);   // played to its end before
+		SerialisationManager.instance.Save();   // a save before the chain reaches the jump
 		Run(0.2f);
 		Assert.Equal(1, story.currentIndex);
 		Assert.NotEqual(0f, Camera.main.transform.position.x);
@@ -522,17 +528,28 @@ public class StoryInteractionTests : IDisposable {
 		InspectInteraction letter = null;
 		InspectPopup popup = null;
 		Sprite front = Resources.Load<Sprite>("front"), back = Resources.Load<Sprite>("back");
-		Room(() => {
+		Action room = () => Room(() => {
+			MakeCharacter("Subtitles", Vector2.zero, null);
 			popup = Thing<InspectPopup>("LetterPopup", new Vector2(0, 0));
 			popup.transform.position = new Vector3(0, 0, -5);
 			popup.GetComponent<BoxCollider2D>().size = new Vector2(20, 20);
-			popup.objects.Add(new InspectPopup.InspectObject { sprite = front, dialogue = Say("dear Bertram") });
+			popup.objects.Add(new InspectPopup.InspectObject { sprite = front, dialogue = Say("dear Bertram"), subtitles = Say("lieber"), useSubtitles = true });
 			popup.objects.Add(new InspectPopup.InspectObject { sprite = back, dialogue = Say("yours, G") });
 			letter = Thing<InspectInteraction>("Letter", new Vector2(3, -2));
 			letter.inspectPopup = popup;
 			letter.subsequentClickDenialDialogue = Say("read it already");
 		});
-		TapAndRun(new Vector2(3, -2));
+		// Saved on the subtitled first slide in another language, the popup comes back on it.
+		Localization.instance.currentLanguage = "German";
+		room();
+		TapAndRun(new Vector2(3, -2), 0.3f);
+		EngineHost.Quit();
+		EngineHost.Reset();
+		Localization.instance.currentLanguage = "English";
+		room();
+		int done = 0;
+		letter.onDoneEvent += () => done++;
+		Run(1f);
 		Assert.Same(front, popup.GetComponent<SpriteRenderer>().sprite);
 		TapAndRun(Vector2.zero);
 		Assert.Same(back, popup.GetComponent<SpriteRenderer>().sprite);
@@ -541,7 +558,13 @@ public class StoryInteractionTests : IDisposable {
 		Assert.False(popup.GetComponent<SpriteRenderer>().enabled);
 		Assert.True(letter.hasActivated);
 		TapAndRun(new Vector2(3, -2));
-		Assert.Equal(new[] { "dear Bertram", "yours, G", "read it already" }, said);
+		Assert.Equal(new[] { "lieber", "dear Bertram", "yours, G", "read it already" }, said);
+		popup.Activate();
+		Run(1f);
+		TapAndRun(Vector2.zero);
+		TapAndRun(Vector2.zero);
+		Assert.False(popup.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(1, done);
 	}
 
 	[Fact]
