@@ -199,7 +199,7 @@ public class WalkToPointCharacterAction : CharacterAction {
 		}
 		
 		// If does not need to move to point
-		if (!character.mover.VarantsMove (destination))
+		if (!character.mover.WarrantsMove (destination))
 		{
 			OnDone();
 			return;

@@ -28,7 +28,7 @@ public class CharacterMover : MonoBehaviour {
 		navGraph = provider;
 	}
 
-	public bool VarantsMove(Vector2 destination) {
+	public bool WarrantsMove(Vector2 destination) {
 		return (InsideGraph(destination) - transform.GetPosition2D()).magnitude > sameLocationThreshold;
 	}
 

@@ -51,9 +51,9 @@ public class GraphPathfinder
 			Node v = null;
 			float min = float.PositiveInfinity;
 			foreach (Node node in open) {
-				float ddistance = Vector2.Distance(endNode.position, node.position);
-				if (dist[node] + ddistance < min) {
-					min = dist[node] + ddistance;
+				float distanceToEnd = Vector2.Distance(endNode.position, node.position);
+				if (dist[node] + distanceToEnd < min) {
+					min = dist[node] + distanceToEnd;
 					
 					v = node;
 				}

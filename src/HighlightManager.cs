@@ -170,8 +170,8 @@ public class HighlightManager : MonoBehaviour {
 	public void ShowInteractHighlight(Interaction interaction) {
 		if(!hideTokens.Empty)
 			return;
-		TouchPromptCircle templateType = DetermineHighlightType(interaction);
-		templateType.ShowPrompt(interaction.transform.GetPosition2D(), clickAnimation);
+		TouchPromptCircle highlight = DetermineHighlightType(interaction);
+		highlight.ShowPrompt(interaction.transform.GetPosition2D(), clickAnimation);
 		// A click replaces any hover, so the next hover can start again.
 		hoveredInteraction = null;
 		
@@ -181,12 +181,12 @@ public class HighlightManager : MonoBehaviour {
 	public void ShowHoverInteractHighlight(Interaction interaction) {
 		if(!hideTokens.Empty)
 			return;
-		TouchPromptCircle templateType = DetermineHighlightType(interaction);
+		TouchPromptCircle highlight = DetermineHighlightType(interaction);
 		hoveredInteraction = interaction;
 		if(showingAllHighlights)
-			templateType.ShowPrompt(interaction.transform.GetPosition2D(), hideAllHoverAnimation);
+			highlight.ShowPrompt(interaction.transform.GetPosition2D(), hideAllHoverAnimation);
 		else
-			templateType.ShowPrompt(interaction.transform.GetPosition2D(), hoverAnimation);
+			highlight.ShowPrompt(interaction.transform.GetPosition2D(), hoverAnimation);
 	}
 	
 	public void DisableHoverInteractHighlight(Interaction interaction) {
@@ -194,12 +194,12 @@ public class HighlightManager : MonoBehaviour {
 		// below.
 		if(hoveredInteraction == null)
 			return;
-		TouchPromptCircle templateType = DetermineHighlightType(interaction);
+		TouchPromptCircle highlight = DetermineHighlightType(interaction);
 		hoveredInteraction = null;
 		if(showingAllHighlights)
-			templateType.ShowPrompt(interaction.transform.GetPosition2D(), hideAllExitHoverAnimation);
+			highlight.ShowPrompt(interaction.transform.GetPosition2D(), hideAllExitHoverAnimation);
 		else
-			templateType.OnHoverExitPrompt(interaction.transform.GetPosition2D());
+			highlight.OnHoverExitPrompt(interaction.transform.GetPosition2D());
 	}
 	
 	private TouchPromptCircle DetermineHighlightType(Interaction interaction) {
@@ -227,15 +227,15 @@ public class HighlightManager : MonoBehaviour {
 			return;
 		showingAllHighlights = false;
 		StopCoroutine("AnimateShowAllHighlights");
-		foreach(HighlightPair interaction in interactHighlightPairs)
-		interaction.highlight.ShowPrompt(interaction.interaction.transform.GetPosition2D(), hideAllAnimation);
+		foreach(HighlightPair pair in interactHighlightPairs)
+		pair.highlight.ShowPrompt(pair.interaction.transform.GetPosition2D(), hideAllAnimation);
 	}
 
 	private IEnumerator AnimateShowAllHighlights() {
-		foreach(HighlightPair interaction in interactHighlightPairs) {
+		foreach(HighlightPair pair in interactHighlightPairs) {
 			// The hovered interaction is skipped so its hover animation is not replaced.
-			if(interaction.interaction.clickable && hoveredInteraction != interaction.interaction)
-				interaction.highlight.ShowPrompt(interaction.interaction.transform.GetPosition2D(), showAllAnimation);
+			if(pair.interaction.clickable && hoveredInteraction != pair.interaction)
+				pair.highlight.ShowPrompt(pair.interaction.transform.GetPosition2D(), showAllAnimation);
 		}
 		if(onAllHighlightsShown != null)
 			onAllHighlightsShown();
@@ -245,8 +245,8 @@ public class HighlightManager : MonoBehaviour {
 	public void DisableAllHighlights() {
 		// Stops the input coroutine too, so the H toggle stops working after this call.
 		StopAllCoroutines();
-		foreach(HighlightPair interaction in interactHighlightPairs) {
-			interaction.highlight.GetSpriteRenderer().enabled = false;
+		foreach(HighlightPair pair in interactHighlightPairs) {
+			pair.highlight.GetSpriteRenderer().enabled = false;
 		}
 	}
 }

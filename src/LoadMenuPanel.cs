@@ -62,17 +62,17 @@ public class LoadMenuPanel : MonoBehaviour
             }
             
             // Each slot button needs a child named "SceneName" with a UILocalize.
-            UILocalize lzb = saveGameText.transform.Find ("SceneName").GetComponent<UILocalize> ();
+            UILocalize sceneNameLocalise = saveGameText.transform.Find ("SceneName").GetComponent<UILocalize> ();
             if (info.progress < 0) {
-                lzb.key = unusedSaveGameLocalisationKey;
+                sceneNameLocalise.key = unusedSaveGameLocalisationKey;
             }
             else
             {
                 // lastLevel is used as a localisation key.
-                lzb.key = info.lastLevel;
+                sceneNameLocalise.key = info.lastLevel;
             }
             
-            lzb.Localize ();
+            sceneNameLocalise.Localize ();
         }
 
         buttons.gameObject.SetActive(true);

@@ -63,12 +63,12 @@ public class TalkStateAnimator : CharacterStateAnimator {
 		
 		currentMood = mood;
 		currentMoodeActive = active;
-		string temp = "Passive";
+		string stateName = "Passive";
 		
-		temp += mood.ToString();
-		string a = characterHeading.horizontalHeading == CharacterHeading.HorizontalHeading.Right ? "E" : "W";
-		temp += "_" + a;
-		currentAnimationStateName = temp;
+		stateName += mood.ToString();
+		string side = characterHeading.horizontalHeading == CharacterHeading.HorizontalHeading.Right ? "E" : "W";
+		stateName += "_" + side;
+		currentAnimationStateName = stateName;
 
 		// Inactive means no lip-sync, so the passive pose plays on a fresh Animator if the old one
 		// was destroyed.
@@ -78,7 +78,7 @@ public class TalkStateAnimator : CharacterStateAnimator {
 				spriteAnimator = spriteTransform.gameObject.AddComponent<Animator>();
 			}
 			spriteAnimator.runtimeAnimatorController = controller;
-			spriteAnimator.Play(temp);
+			spriteAnimator.Play(stateName);
 			
 		} else {
 

@@ -25,20 +25,20 @@ public class UseItemInteraction : Interaction
             return;
         }
 
-        Dialogue serif;
+        Dialogue dialogue;
 
         if (!interactedWithOnce)
         {
-            serif = interactDialogue;
+            dialogue = interactDialogue;
         }
         else
         {
-            serif = furtherInteractDialogue;
+            dialogue = furtherInteractDialogue;
         }
 
         // This is set after the line is chosen, so interactDialogue plays only on the first tap.
         interactedWithOnce = true;
-        SpeakCharacterAction action = new SpeakCharacterAction(character, serif);
+        SpeakCharacterAction action = new SpeakCharacterAction(character, dialogue);
         character.stateMachine.RunAction(action);
     }
 

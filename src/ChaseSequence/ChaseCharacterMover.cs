@@ -57,9 +57,9 @@ namespace ChaseSequence
 			if (fleeing) {			
 				// Flees faster as the chase slows: zero drift at top speed, more as speed drops
 				// below highestSpeed.
-				float myThing = ChaseSpeedController.instance.highestSpeed - ChaseSpeedController.instance.speed;
-				myThing *= fleeBaseSpeed;
-				transform.Translate (Vector3.right * myThing * Time.deltaTime);
+				float fleeSpeed = ChaseSpeedController.instance.highestSpeed - ChaseSpeedController.instance.speed;
+				fleeSpeed *= fleeBaseSpeed;
+				transform.Translate (Vector3.right * fleeSpeed * Time.deltaTime);
 			}
 		}
 		
