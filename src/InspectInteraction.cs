@@ -38,7 +38,7 @@ public class InspectInteraction : Interaction
         {
             if (walkToBeforeInteracting)
             {
-                WalkToPointCharacterAction walkAction = CreateWalkAction(DoInteraction);
+                CreateWalkAction(DoInteraction);
             }
             else
             {

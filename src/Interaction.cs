@@ -144,7 +144,7 @@ public abstract class Interaction : SerialisationBehaviour
         {
             if (walkToBeforeInteracting)
             {
-                WalkToPointCharacterAction walkAction = CreateWalkAction(DoInteraction);
+                CreateWalkAction(DoInteraction);
             }
             else
             {

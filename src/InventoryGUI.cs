@@ -154,7 +154,7 @@ public class InventoryGUI : SerialisationBehaviour {
 	/// </summary>
 	bool IsOutsideInventory() {
 		Ray pickRay = uiCamera.cachedCamera.ScreenPointToRay(Input.mousePosition);
-		RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, (int) combineMask);
+		RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, combineMask);
 		if (hits3d.Length == 0) {
 			return true;
 		}
@@ -167,7 +167,7 @@ public class InventoryGUI : SerialisationBehaviour {
 	/// </summary>
 	void CalculateHoverHighlight () {
 		Ray pickRay = uiCamera.cachedCamera.ScreenPointToRay(Input.mousePosition);
-		RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, (int) guiMask);
+		RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, guiMask);
 		bool hovering = false;
 		foreach (RaycastHit hit in hits3d) {
 			InventoryGUIItem item = hit.collider.GetComponent<InventoryGUIItem>();
@@ -458,7 +458,7 @@ public class InventoryGUI : SerialisationBehaviour {
 		while (dragging) {
 			dragging = Input.GetMouseButton(0); 
 			Ray pickRay = uiCamera.cachedCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, (int) guiMask);
+			RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, guiMask);
 			
 			if (hits3d.Length == 0) {
 				dragging = false;
@@ -481,7 +481,7 @@ public class InventoryGUI : SerialisationBehaviour {
 		
 		while (moving) {
 			Ray pickRay = uiCamera.cachedCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, (int) guiMask);
+			RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, guiMask);
 			
 			if (hits3d.Length == 0) {
 				CloseInventory();

@@ -57,7 +57,7 @@ public class InventoryGUIDeadHeadPanel : SerialisationBehaviour {
 
 	public void GiveBodyPart (int index) {
 		headParts[index].gameObject.SetActive(true);
-		headParts[index].Mount("Dragged");
+		headParts[index].Mount(DeadHeadPart.draggedName);
 	}
 
 	TokenCounter.Token disableInventoryToken;

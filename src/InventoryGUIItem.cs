@@ -83,7 +83,7 @@ public class InventoryGUIItem : UIDragDropItem {
 		Vector3 Pos = GameObject.FindGameObjectWithTag("UICamera").camera.WorldToScreenPoint(transform.position); //the position is the camera view related image position(Pixel Position.)
 		Ray pickRay = GameObject.FindGameObjectWithTag("UICamera").camera.ScreenPointToRay(Pos); //the pixelposition is transformed into a ray.
 		
-		RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, (int) guiMask); //a raycast to test if 3d objects are hit by the ray.
+		RaycastHit[] hits3d = Physics.RaycastAll(pickRay, Mathf.Infinity, guiMask); //a raycast to test if 3d objects are hit by the ray.
 		
 		if (hits3d.Length > 0) {
 			setAlpha = true;

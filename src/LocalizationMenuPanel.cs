@@ -29,7 +29,6 @@ public class LocalizationMenuPanel : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-        var level = Localization.instance.currentLanguage;
     }
 
     public void OnOpen() {

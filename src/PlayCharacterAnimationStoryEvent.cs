@@ -74,7 +74,7 @@ public class PlayCharacterAnimationStoryEvent : StoryEvent {
     /// </summary>
     public override string GetSerialisedString() {
         string data = SerialisationUtility.Serialise(playing);
-        data += '%';
+        data += serialisationSeparator;
 
         if (playing) {
             startTime = spriteAnimator.PlaybackTime;

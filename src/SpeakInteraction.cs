@@ -15,7 +15,7 @@ public class SpeakInteraction : Interaction {
         if (walkToBeforeInteracting) {
             // DoInteraction is passed as the callback, so speaking waits on the walk instead of
             // starting here.
-            WalkToPointCharacterAction walkAction = CreateWalkAction(DoInteraction);
+            CreateWalkAction(DoInteraction);
         }
         else {
             DoInteraction();

@@ -39,7 +39,7 @@ public class StoryEventManager : SerialisationBehaviour
         
         for (int index = 0; index < events.Count; index++)
         {
-            events[index].DeserialiseTokens(tokens[index+2].Split('%'));
+            events[index].DeserialiseTokens(tokens[index+2].Split(StoryEvent.serialisationSeparator));
         }
     }
 

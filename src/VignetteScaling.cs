@@ -41,8 +41,7 @@ public class VignetteScaling : MonoBehaviour
 		{
 			// For example, on 4:3 the multiplier is 1.333/1.778 = 0.75.
 			float multiplier = vignetteAspect / screenAspect;
-			Vector3 scale = startScale * multiplier;
-			transform.localScale = scale;
+			transform.localScale = startScale * multiplier;
 		}
     }
 }
