@@ -5,7 +5,7 @@ using ChaseSequence;
 using UnityEngine;
 using Xunit;
 
-// The chase (job 13), played through the game's own chase classes in a level built in code: lanes
+// The chase, played through the game's own chase classes in a level built in code: lanes
 // at y 2, 0, -2 that are also the tap targets, the runner at x -4 (with the pursuer's slide), the
 // catcher behind it at x -9, the fleeing runner at x 4 and the end trigger over its top lane.
 public class ChaseTests {

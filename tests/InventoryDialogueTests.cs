@@ -4,7 +4,7 @@ using UnityEngine;
 using Unigayo;
 using Xunit;
 
-// Jobs 5-8: inventory, dead-head puzzle, dialogue, highlights and hints, played through a small level.
+// Inventory, dead-head puzzle, dialogue, highlights and hints, played through a small level.
 public class InventoryDialogueTests {
 	const int guiLayer = 8, worldLayer = 9;
 	InventoryDatabase db;
@@ -160,7 +160,7 @@ public class InventoryDialogueTests {
 		Localization.instance.languages.Clear();
 	}
 
-	// Job 5: a tapped item is picked up after Bertram's line and revealed in the bar; dragged onto
+	// A tapped item is picked up after Bertram's line and revealed in the bar; dragged onto
 	// another item in the bar, the two make a new one after the combination's line.
 	[Fact]
 	public void PickUpAndCombineInTheBar() {
@@ -369,7 +369,7 @@ public class InventoryDialogueTests {
 		Assert.Equal("", label.text);
 	}
 
-	// Job 6: both parts given by the story, dragged onto their mount points (each placement has a
+	// Both parts given by the story, dragged onto their mount points (each placement has a
 	// line); closing the assembled head completes the DeadHeadInteraction.
 	[Fact]
 	public void AssembledDeadHeadCompletesItsInteraction() {
@@ -433,7 +433,7 @@ public class InventoryDialogueTests {
 		return Array.Exists(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == clip && a.isPlaying);
 	}
 
-	// Job 7: two sentences in the current language and the speaker's colour, with voice clip and
+	// Two sentences in the current language and the speaker's colour, with voice clip and
 	// lip-sync; a tap skips the first.
 	[Fact]
 	public void DialogueShowsSentencesOneByOneAndATapSkipsOne() {
@@ -495,7 +495,7 @@ public class InventoryDialogueTests {
 		return story;
 	}
 
-	// Job 8: a long press shows every clickable interaction's highlight, which ends
+	// A long press shows every clickable interaction's highlight, which ends
 	// AllInteractionsHighlightedStoryEvent; releasing hides them again.
 	[Fact]
 	public void LongPressShowsAllHighlightsAndEndsItsStoryEvent() {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10 and 16: the main menu, the pause menu, settings, credits, language choice and the start-up check.
+// The main menu, the pause menu, settings, credits, language choice and the start-up check.
 public class MenuTests {
 	const string website = "www.adventure-game.example";
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Scene exits (job 4), save games (job 9), audio (job 11) and the level-load iris (job 16),
+// Scene exits, save games, audio and the level-load iris,
 // played through the game's own classes in small levels built in code.
 public class SceneSaveAudioTests : IDisposable {
 
@@ -172,7 +172,7 @@ public class SceneSaveAudioTests : IDisposable {
 		if (iris != null) UnityEngine.Object.DestroyImmediate(iris);
 	}
 
-	// ---- Job 4: scene exits ----
+	// ---- Scene exits ----
 
 	[Fact]
 	public void DoubleTapOnExit_LoadsOtherLevel_ArrivalWalksInWithGavin_AndTheFirstRoomIsKept() {
@@ -236,7 +236,7 @@ public class SceneSaveAudioTests : IDisposable {
 		AssertAt(At(door, door.OnEnterSceneWalkToOffset), Get("Bertram"));
 	}
 
-	// ---- Job 16: the iris ----
+	// ---- The iris ----
 
 	[Fact]
 	public void Iris_ClosesOverTheTapPoint_LoadsOnlyWhenClosed_ThenOpensOverTheDoorBackAndGoes() {
@@ -268,7 +268,7 @@ public class SceneSaveAudioTests : IDisposable {
 		Assert.Equal("RoomA", Application.loadedLevelName);
 	}
 
-	// ---- Job 9: save games ----
+	// ---- Save games ----
 
 	[Fact]
 	public void SavedGame_ProgramRestarted_SlotLoadedAgain_RestoresItemsTokensChainAndPositions() {
@@ -418,7 +418,7 @@ public class SceneSaveAudioTests : IDisposable {
 		Assert.Equal(tint, enter().color);
 	}
 
-	// ---- Job 11: audio ----
+	// ---- Audio ----
 
 	[Fact]
 	public void SoundSource_PlaysRandomClip_Loops_Stops_AndResumesFromASave() {

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Story chains (job 1), interactions on tap (job 3), debug tools (job 15), in a room built in code.
+// Story chains, interactions on tap, debug tools, in a room built in code.
 public class StoryInteractionTests : IDisposable {
 	List<string> said = new List<string>();
 	string shown = "";
@@ -162,7 +162,7 @@ public class StoryInteractionTests : IDisposable {
 		Assert.Empty(EngineHost.errors);
 	}
 
-	// ---- Job 1: story chains ----
+	// ---- Story chains ----
 
 	[Fact]
 	public void StoryChain_RunsInOrder_WaitsOnExitCondition_AndResumesFromItsSave() {
@@ -482,7 +482,7 @@ public class StoryInteractionTests : IDisposable {
 		Assert.Empty(said);
 	}
 
-	// ---- Job 3: interactions on tap ----
+	// ---- Interactions on tap ----
 
 	[Fact]
 	public void Tap_WalksToTheInteraction_ThenSpeaksTheFirstLine_AndLaterTheOther() {
@@ -700,7 +700,7 @@ public class StoryInteractionTests : IDisposable {
 		Assert.Equal(new[] { "at your service", "as you wish", "at your service", "at your service", "as you wish" }, said);
 	}
 
-	// ---- Job 15: debug tools ----
+	// ---- Debug tools ----
 
 	[Fact]
 	public void DebugTools_LevelListBy2FingerHoldOrD_SpeedKeys_AndScreenshots() {
